@@ -116,7 +116,7 @@ public class GameSystem : SingletonMono<GameSystem>, IUpdateMono, ISpeedSubject 
 
     private IEnumerator CheckOtherStageOfflineFull(){
         SingletonMono<UISystem>.Instance.HideOfflineFullTips();
-        if(Singleton<PlayerDataSystem>.Instance.CurrStep < eStep.Race) yield break;
+        if(Singleton<PlayerDataSystem>.Instance.CurrStep < eToturialStep.Finish_All) yield break;
 
         // Other stage is 2 when in stage 1, else 1; any stage other than 1 or 2 checks stage 1.
         int _stage = 1;

@@ -2,11 +2,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using DG.Tweening;
-using EnhancedUI.EnhancedScroller;
 using System.Collections.Generic;
 using System.Collections;
 using DragonBones;
-using DoozyUI;
 
 /// <summary>
 /// Store-rating popup. Parks off-screen when hidden instead of deactivating, and is skipped

@@ -2,11 +2,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using DG.Tweening;
-using EnhancedUI.EnhancedScroller;
 using System.Collections.Generic;
 using System.Collections;
 using DragonBones;
-using DoozyUI;
 using System.IO;
 
 /// <summary>

@@ -2,10 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using DG.Tweening;
-using EnhancedUI.EnhancedScroller;
 using System.Collections.Generic;
 using DragonBones;
-using DoozyUI;
 
 /// <summary>
 /// Shop list for the current stage. Its entries are built once in Start and reused on every open.

@@ -67,7 +67,7 @@ public class PopupSpeedUp : GUIBase
 
     void Hide()
     {
-        base.Show();
+        base.Hide();
 
         RectTransformThis.anchoredPosition = Vector2.right * 10000f;
         IsOpen = false;

@@ -101,6 +101,15 @@ public class ResourceStation
         return obj;
     }
 
+    public static T LoadAsset<T>(eSourceDirectory dir, string assetName) where T : Object
+    {
+        if (!_Assets.ContainsKey(Key(dir, assetName)))
+        {
+            _Assets.Add(Key(dir, assetName), Resources.Load(GetRelativePath(dir, assetName), typeof(T)));
+        }
+        return (T)_Assets[Key(dir, assetName)];
+    }
+
     public static GameObject Load(eSourceDirectory dir, string prefabName, Transform parent)
     {
         GameObject gameObject = GetFromReference(Key(dir, prefabName));

@@ -3,7 +3,7 @@ using UnityEngine;
 using Newtonsoft.Json;
 
 /// <summary>
-/// On first Instance read, loads Resources "Table/&lt;type of T&gt;" as JSON mapping ID to T1. A
+/// On first Instance read, loads Resources "Table/&lt;class built&gt;" as JSON mapping ID to T1. A
 /// missing asset leaves the table empty.
 /// </summary>
 public class SingletonTable<T, T1> where T : SingletonTable<T, T1>, new() where T1 : struct
@@ -50,8 +50,8 @@ public class SingletonTable<T, T1> where T : SingletonTable<T, T1>, new() where 
     {
         get
         {
-            // typeof(T) formats as the full type name, including any namespace.
-            return string.Format("Table/{0}", typeof(T));
+            // The class built (T or a TableBase table), by its full name with any namespace.
+            return string.Format("Table/{0}", GetType());
         }
     }
 }

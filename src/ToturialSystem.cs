@@ -148,7 +148,7 @@ public class ToturialSystem : MonoBehaviour {
 		// Exact level matches, so these fire only when the best creature reaches that level;
 		// CheckOpenSpeed uses >= to restore the button on later starts.
 		if (lv == OpenSpeed_MaxDogeLv) {
-			SingletonMono<UISystem>.Instance.ActiveGameObjectButtonSpeedUp(SingletonMono<FootPrintGroup>.Instance.HasDogeRun);
+			SingletonMono<UISystem>.Instance.ActiveButtonSpeedUp(SingletonMono<FootPrintGroup>.Instance.HasDogeRun);
 		}
 
 		if (lv == OpenShop__MaxDogeLv) {
@@ -163,7 +163,7 @@ public class ToturialSystem : MonoBehaviour {
 	public void CheckOpenSpeed() {
 		string id = Singleton<PlayerDataSystem>.Instance.GetMaxDogeID();
 		int lv = TableStation.Load<DogeTable>().Level(id);
-		SingletonMono<UISystem>.Instance.ActiveGameObjectButtonSpeedUp(lv >= OpenSpeed_MaxDogeLv);
+		SingletonMono<UISystem>.Instance.ActiveButtonSpeedUp(lv >= OpenSpeed_MaxDogeLv);
 	}
 
 	#region 教學動畫表演

@@ -1,0 +1,4 @@
+/// <summary>
+/// Runs after a purchase succeeds.
+/// </summary>
+public delegate void AfterBuyIAP();

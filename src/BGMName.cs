@@ -1,0 +1,8 @@
+public enum BGMName
+{
+    None,
+    Stage1,
+    Stage2,
+    SpeedUp1,
+    SpeedUp2
+}

@@ -1,0 +1,4 @@
+public struct ExpData
+{
+    public long Exp;
+}

@@ -1,0 +1,4 @@
+public interface ISpeedObserver
+{
+    void Notify(bool isSpeedUp);
+}

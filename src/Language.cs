@@ -1,0 +1,7 @@
+public enum Language
+{
+    EN,
+    ZH_TW,
+    ZH_CH,
+    JP
+}

@@ -1,0 +1,8 @@
+public enum RabbitStateNow
+{
+    Idle,
+    LineUp,
+    CircleUp,
+    LineDown,
+    CircleDown
+}

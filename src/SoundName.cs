@@ -1,0 +1,22 @@
+public enum SoundName
+{
+    ButtonYes,
+    ButtonNo,
+    AddMoney,
+    AdsFinish,
+    Fuse,
+    OpenBox,
+    LevelUp,
+    LevelUpTipsIcon,
+    NewDpge,
+    RabbitActive,
+    Rate,
+    ShopMoneyBuy,
+    Doge_B_1,
+    Doge_B_2,
+    Doge_W_1,
+    Doge_W_2,
+    Doge_2_1,
+    Doge_2_2,
+    Doge_S_1
+}

@@ -1,0 +1,5 @@
+public enum eBoxType
+{
+    Blue,
+    Orange
+}

@@ -1,0 +1,8 @@
+// Stand-in for UnityEngine.Purchasing.ProductType (Unity IAP).
+namespace UnityEngine.Purchasing
+{
+    public enum ProductType
+    {
+        NonConsumable,
+    }
+}

@@ -1,0 +1,33 @@
+// Stand-in for UnityEngine.Application (Unity engine): a player build on Android; data folder from PERSISTENT_DATA_PATH.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static class Application
+    {
+        public static bool isEditor => false;
+        public static RuntimePlatform platform => RuntimePlatform.Android;
+        public static string version => "1.0";
+        public static string identifier => "com.mergepets.game";
+        public static SystemLanguage systemLanguage => SystemLanguage.English;
+        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+        public static int targetFrameRate { get; set; } = -1;
+
+        /// <summary>Env PERSISTENT_DATA_PATH if set, else LocalApplicationData/MergePets; created when missing.</summary>
+        public static string persistentDataPath
+        {
+            get
+            {
+                string path = Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH");
+                if (string.IsNullOrEmpty(path)) path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "MergePets");
+                Directory.CreateDirectory(path);
+                return path;
+            }
+        }
+
+        public static void OpenURL(string url) => Console.WriteLine("OpenURL: " + url);
+
+        public static void Quit() => Engine.Quit();
+    }
+}

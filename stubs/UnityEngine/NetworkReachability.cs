@@ -1,0 +1,10 @@
+// Stand-in for UnityEngine.NetworkReachability (Unity engine).
+namespace UnityEngine
+{
+    public enum NetworkReachability
+    {
+        NotReachable,
+        ReachableViaCarrierDataNetwork,
+        ReachableViaLocalAreaNetwork,
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for UnityEngine.WaitForSecondsRealtime (Unity engine): a coroutine waits this much clock time.
+namespace UnityEngine
+{
+    public sealed class WaitForSecondsRealtime : YieldInstruction
+    {
+        internal readonly float seconds;
+
+        public WaitForSecondsRealtime(float time) { seconds = time; }
+    }
+}
