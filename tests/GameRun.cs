@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Loader;
@@ -29,13 +30,66 @@ public static class GameRun
     }
 
     /// <summary>
-    /// Runs the commands; before, when given, gets the run's stand-in assembly (a test's own calls).
+    /// Writes a stage-1 save as the game writes it: the tutorial step, level, money, best pet and the
+    /// pets on places 0, 1 ... of its 15 (null for an empty place).
     /// </summary>
-    public static string Run(string save, Action<Assembly> before, params string[] commands)
+    public static void WriteSave(string save, string step, int level, long money, string maxDogeID, params string[] places)
+    {
+        var states = new List<string>();
+        for (int i = 0; i < 15; i++)
+        {
+            string id = i < places.Length ? places[i] : null;
+            states.Add(id == null ? "{}" : "{\"ID\":\"" + id + "\"}");
+        }
+        string stage = "{\"Level\":" + level + ",\"Money\":" + money + ",\"MaxDogeID\":\"" + maxDogeID
+            + "\",\"DogeHave\":[\"" + maxDogeID + "\"],\"DogePlaceStates\":[" + string.Join(",", states) + "]}";
+        File.WriteAllText(Path.Combine(save, "GameSave.dat"), "{\"NoobStep\":\"" + step + "\",\"StageDatas\":[" + stage + "]}");
+    }
+
+    /// <summary>
+    /// Hands the host its commands a line at a time; an Action among them is a test's own call into
+    /// the running game (given the game's assembly), made before the next line is read.
+    /// </summary>
+    private class Commands : TextReader
+    {
+        private readonly object[] items;
+        private readonly Assembly game;
+        private int next;
+
+        public Commands(object[] items, Assembly game)
+        {
+            this.items = items;
+            this.game = game;
+        }
+
+        public override string ReadLine()
+        {
+            while (next < items.Length)
+            {
+                object item = items[next++];
+                if (item is Action<Assembly> call)
+                {
+                    call(game);
+                }
+                else
+                {
+                    return (string)item;
+                }
+            }
+            return null;
+        }
+    }
+
+    /// <summary>
+    /// Runs the commands (strings, or Action calls into the game); before, when given, gets the
+    /// run's stand-in assembly first (a test's own calls, such as a store receipt).
+    /// </summary>
+    public static string Run(string save, Action<Assembly> before, params object[] commands)
     {
         var context = new GameContext();
         Assembly host = context.LoadFromAssemblyName(new AssemblyName("Host"));
         before?.Invoke(context.LoadFromAssemblyName(new AssemblyName("Stubs")));
+        Assembly game = context.LoadFromAssemblyName(new AssemblyName("Game"));
         TextWriter console = Console.Out, error = Console.Error;
         var output = new StringWriter();
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", save);
@@ -43,7 +97,7 @@ public static class GameRun
         {
             Console.SetOut(output);
             Console.SetError(output);
-            host.GetType("Program").GetMethod("Run").Invoke(null, new object[] { new StringReader(string.Join("\n", commands) + "\n") });
+            host.GetType("Program").GetMethod("Run").Invoke(null, new object[] { new Commands(commands, game) });
         }
         finally
         {
@@ -54,9 +108,17 @@ public static class GameRun
         return output.ToString();
     }
 
-    public static string Run(string save, params string[] commands)
+    public static string Run(string save, params object[] commands)
     {
         return Run(save, null, commands);
+    }
+
+    /// <summary>
+    /// The running game's SingletonMono&lt;T&gt;.Instance of the type named.
+    /// </summary>
+    public static object Instance(Assembly game, string type)
+    {
+        return game.GetType("SingletonMono`1").MakeGenericType(game.GetType(type)).GetProperty("Instance").GetValue(null);
     }
 
     /// <summary>

@@ -1,0 +1,28 @@
+using Xunit;
+
+public class StageTests
+{
+    [Fact]
+    public void BestPetThirteenShowsStageTipAndSwitchOpensStageTwoThenBack()
+    {
+        string save = GameRun.NewSave();
+        GameRun.WriteSave(save, "s14_OpenStage2", 60, 5000, "Doge1_12", "Doge1_12", "Doge1_12");
+        string output = GameRun.Run(save, "wait 1", "tap GameObjectButtonSwitchStage",
+            "drag DogePlace_0/Doge(Clone) DogePlace_1/Doge(Clone)", "wait 2", "tap TipsNewDoge/GameObjectButtonYes", "wait 1", "screen",
+            "tap TipsNewStage/GameObjectButtonYes", "tap GameObjectButtonSwitchStage", "wait 0.5", "screen", "wait 1", "screen",
+            "tap GameObjectButtonSwitchStage", "wait 1.5", "screen", "quit");
+        string[] after = output.Split("waited");
+        Assert.Contains("GameObjectButtonSwitchStage: not hit", after[1]);
+        Assert.Contains("CanvasPopup/TipsNewStage @ 0.00,0.00", after[3]);
+        Assert.Contains("FinishStep(s14_OpenStage2) => Finish_All", after[3]);
+        Assert.Contains("TextLevel: 60", after[4]);
+        Assert.Contains("TextNowDoge1Cost: 500", after[5]);
+        Assert.Contains("TextMoney: 2,000", after[5]);
+        Assert.Matches(@"TextLevel: 1\s", after[5]);
+        Assert.DoesNotContain("Doge(Clone) @", after[5]);
+        Assert.Contains("TextNowDoge1Cost: 100", after[6]);
+        Assert.Contains("TextLevel: 60", after[6]);
+        Assert.Matches(@"DogePlace_1/Doge\(Clone\) @", after[6]);
+        Assert.DoesNotContain("Exception", output);
+    }
+}
