@@ -243,7 +243,7 @@ public static class Program
         {
             Text text = go.GetComponent<Text>();
             if (text != null && text.enabled && !string.IsNullOrEmpty(text.text)) Console.WriteLine(path + ": " + text.text.Replace("\n", " "));
-            if (go.GetComponent<Doge>() != null || go.GetComponent<DogeRun>() != null || go.GetComponent<GUIBase>() != null
+            if (go.GetComponent<Doge>() != null || go.GetComponent<DogeRun>() != null || go.GetComponent<GUIBase>() != null || go.GetComponent<Rabbit>() != null || go.name == "TransformFinger"
                 || go.name.StartsWith("Box") && go.transform.parent != null && go.transform.parent.GetComponent<Doge>() != null)
             {
                 Vector3 p = go.transform.position;

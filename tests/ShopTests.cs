@@ -43,14 +43,14 @@ public class ShopTests
     }
 
     [Theory]
-    [InlineData("GameObjectButtonAds", "DogePlace_0")]
-    [InlineData("GameObjectButtonX", "DogePlace_1")]
-    public void AdUpgradePlacesNextFormAndClosingPlacesBoughtPet(string button, string sameAs)
+    [InlineData("GameObjectButtonAds", "wait 1", "DogePlace_0")]
+    [InlineData("GameObjectButtonX", "tap PopupShop/GameObjectButtonX", "DogePlace_1")]
+    public void AdUpgradePlacesNextFormAndClosingPlacesBoughtPet(string button, string closeShop, string sameAs)
     {
         // Places 0-7 are open: a Poodle (level 6) on 0, a Beagle (5) on 1, six others; only 7 is free.
         string save = Save(5000, "Doge1_6", "Doge1_5", "Doge1_1", "Doge1_2", "Doge1_3", "Doge1_4", "Doge1_7");
         string output = GameRun.Run(save, "wait 1", "tap GameObjectButtonShop", "tap PopupShop/Doge1_5/ButtonBuy",
-            "tap TipsAdsUpgrade/" + button, "wait 3", "tap PopupShop/GameObjectButtonX",
+            "tap TipsAdsUpgrade/" + button, "wait 3", closeShop,
             "drag DogePlace_7/Doge(Clone) " + sameAs + "/Doge(Clone)", "wait 2", "screen", "quit");
         // The new pet merged into its equal: place 7 is empty again.
         Assert.Contains("ValueSystem/TextMoney: 3,400", output);

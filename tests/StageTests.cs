@@ -25,4 +25,23 @@ public class StageTests
         Assert.Matches(@"DogePlace_1/Doge\(Clone\) @", after[6]);
         Assert.DoesNotContain("Exception", output);
     }
+
+    [Fact]
+    public void OtherStageOfflineFullTipShowsWhenItsTimeAwayReachesTheCap()
+    {
+        string save = GameRun.NewSave();
+        GameRun.WriteSave(save, "Finish_All", 20, 5000, "Doge1_13", "Doge1_13");
+        string file = System.IO.Path.Combine(save, "GameSave.dat"), left = System.DateTime.Now.AddMinutes(-239.75).ToString("o");
+        System.IO.File.WriteAllText(file, System.IO.File.ReadAllText(file)[..^2] + ",{\"LeaveStageTime\":\"" + left + "\"}]}");
+        System.Action<System.Reflection.Assembly> tip = game =>
+        {
+            object ui = GameRun.Instance(game, "UISystem");
+            object go = ui.GetType().GetField("GameObjectImageOfflineFullTips", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(ui);
+            System.Console.WriteLine("tip shown: " + go.GetType().GetProperty("activeSelf").GetValue(go));
+        };
+        string output = GameRun.Run(save, "wait 1", tip, "wait 20", tip, "quit");
+        Assert.Contains("tip shown: False", output.Split("waited 20")[0]);
+        Assert.Contains("tip shown: True", output.Split("waited 20")[1]);
+        Assert.DoesNotContain("Exception", output);
+    }
 }

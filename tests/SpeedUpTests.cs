@@ -1,0 +1,60 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Text.Json.Nodes;
+using Xunit;
+
+public class SpeedUpTests
+{
+    private const string Tap = "tap SpeedUpGroup/GameObjectButtonSpeedUp";
+
+    /// <summary>Best pet 4 shows the button; a Doge1_1 races on level 1's one footprint (11/s with the full track's bonus).</summary>
+    private static readonly string[] Boost = { "wait 1", "drag DogePlace_1/Doge(Clone) FootPrintGroup", "wait 1", "screen", Tap, "wait 0.5", "screen", "quit" };
+
+    private static string Save(int boostMinutes = 0)
+    {
+        string save = MergeTests.Save(1, 0, "Doge1_4", "Doge1_4", "Doge1_1"), path = Path.Combine(save, "GameSave.dat");
+        JsonNode json = JsonNode.Parse(File.ReadAllText(path));
+        json["StageDatas"][0]["SpeedUpEndTime"] = DateTime.Now.AddMinutes(boostMinutes);
+        File.WriteAllText(path, json.ToJsonString());
+        return save;
+    }
+
+    [Fact]
+    public void HeyzapViewGivesHundredFiftySecondsWithBannerDoubleMoneyAndItsMusic()
+    {
+        Assembly game = null;
+        string[] parts = GameRun.Run(Save(), s => game = OptionTests.Game(s), Boost).Split("GameObjectButtonSpeedUp");
+        Assert.Contains("TextMoneyPerSec: 11/s", parts[0]);
+        Assert.Contains("Heyzap: show HZIncentivizedAd", parts[0]);
+        Assert.Contains("CanvasPopup/PopupSpeedUp @ 0.00,0.00", parts[1]);
+        Assert.Contains("TextSpeedUpTime: 02:29", parts[1]);
+        Assert.Contains("TextMoneyPerSec: 22/s", parts[1]);
+        Assert.Equal("SpeedUp1", OptionTests.Music(game, "BGM").clip.name);
+        Assert.DoesNotContain("Exception", parts[0] + parts[1]);
+    }
+
+    [Fact]
+    public void WithTestModeAdMobTheGoogleVideoGivesTheBoost()
+    {
+        // No scene sets IsUseAdMob, so the run's TestMode singleton is given before start.
+        string output = GameRun.Run(Save(), stubs =>
+        {
+            Type type = OptionTests.Game(stubs).GetType("TestMode");
+            object mode = Activator.CreateInstance(type);
+            type.GetField("IsUseAdMob").SetValue(mode, true);
+            type.BaseType.GetProperty("Instance").SetValue(null, mode);
+        }, Boost);
+        Assert.Contains("Google Mobile Ads: show RewardBasedVideoAd", output);
+        Assert.DoesNotContain("Heyzap: show", output);
+        Assert.Contains("TextSpeedUpTime: 02:29", output);
+    }
+
+    [Fact]
+    public void BoostsAddUpToOneHourAtMost()
+    {
+        string output = GameRun.Run(Save(58), "wait 1", "screen", Tap, "wait 1", "screen", "quit");
+        Assert.Contains("TextSpeedUpTime: 57:5", output.Split(Tap)[0]);
+        Assert.Matches("TextSpeedUpTime: 59:5[89]", output);
+    }
+}
