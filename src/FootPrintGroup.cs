@@ -40,15 +40,16 @@ public class FootPrintGroup : SingletonMono<FootPrintGroup>
         RefreshFootPrints();
     }
 
+    /// <summary>
+    /// The bonus may change with the counts, so the money per second is refreshed.
+    /// </summary>
     public void AddOnePlace()
     {
         PlaceCount++;
         RefreshFootPrints();
+        SingletonMono<GameSystem>.Instance.RefreshMoneyPerSec();
     }
 
-    /// <summary>
-    /// The bonus may change with the count, so the money per second is refreshed.
-    /// </summary>
     public void MoveInOneDoge()
     {
         DogeCount++;

@@ -1,31 +1,27 @@
 using System;
+using System.Linq;
 using System.Reflection;
-using System.Runtime.Loader;
+using System.Text.RegularExpressions;
 using Xunit;
 
 public class OptionTests
 {
-    /// <summary>The run's game assembly (take it in GameRun.Run's before).</summary>
-    internal static Assembly Game(Assembly stubs) => AssemblyLoadContext.GetLoadContext(stubs).LoadFromAssemblyName(new AssemblyName("Game"));
-
-    /// <summary>MusicSystem's AudioSource BGM or Sound as the run left it.</summary>
-    internal static dynamic Music(Assembly game, string source)
+    // Prints whether MusicSystem's music and sound sources are muted (nothing on screen shows it).
+    private static readonly Action<Assembly> Mutes = game =>
     {
-        Type music = game.GetType("MusicSystem");
-        return music.GetField(source, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(music.BaseType.GetProperty("Instance").GetValue(null));
-    }
+        object music = GameRun.Instance(game, "MusicSystem");
+        dynamic Source(string name) => music.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(music);
+        Console.WriteLine("mutes: " + Source("BGM").mute + " " + Source("Sound").mute);
+    };
 
     [Fact]
     public void SwitchesMuteAndStayMutedOnTheNextStartAndRateOpensTheStore()
     {
         string save = MergeTests.Save(1, 0, "Doge1_1", "Doge1_1");
-        Assembly game = null;
-        string output = GameRun.Run(save, s => game = Game(s), "wait 1", "tap GameObjectButtonOption", "tap GameObjectImageMusic",
-            "tap GameObjectImageSound", "tap GameObjectButtonRate", "quit");
-        Assert.Contains("OpenURL: market://details?id=com.mergepets.game", output);
-        Assert.True(Music(game, "BGM").mute && Music(game, "Sound").mute);
-
-        GameRun.Run(save, s => game = Game(s), "wait 1", "quit");
-        Assert.True(Music(game, "BGM").mute && Music(game, "Sound").mute);
+        string first = GameRun.Run(save, "wait 1", Mutes, "tap GameObjectButtonOption", "tap GameObjectImageMusic", "tap GameObjectImageSound",
+            Mutes, "tap GameObjectButtonRate", "quit");
+        string second = GameRun.Run(save, "wait 1", Mutes, "tap GameObjectButtonOption", "tap GameObjectImageMusic", Mutes, "quit");
+        Assert.Contains("OpenURL: market://details?id=com.mergepets.game", first);
+        Assert.Equal(new[] { "False False", "True True", "True True", "False True" }, Regex.Matches(first + second, "mutes: (.*)").Select(m => m.Groups[1].Value));
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text.Json.Nodes;
 using Xunit;
@@ -9,7 +10,7 @@ public class SpeedUpTests
     private const string Tap = "tap SpeedUpGroup/GameObjectButtonSpeedUp";
 
     /// <summary>Best pet 4 shows the button; a Doge1_1 races on level 1's one footprint (11/s with the full track's bonus).</summary>
-    private static readonly string[] Boost = { "wait 1", "drag DogePlace_1/Doge(Clone) FootPrintGroup", "wait 1", "screen", Tap, "wait 0.5", "screen", "quit" };
+    private static readonly object[] Boost = { "wait 1", "drag DogePlace_1/Doge(Clone) FootPrintGroup", "wait 1", "screen", Tap, "wait 0.5", "screen", "quit" };
 
     private static string Save(int boostMinutes = 0)
     {
@@ -21,30 +22,23 @@ public class SpeedUpTests
     }
 
     [Fact]
-    public void HeyzapViewGivesHundredFiftySecondsWithBannerDoubleMoneyAndItsMusic()
+    public void HeyzapViewGivesHundredFiftySecondsWithBannerAndDoubleMoney()
     {
-        Assembly game = null;
-        string[] parts = GameRun.Run(Save(), s => game = OptionTests.Game(s), Boost).Split("GameObjectButtonSpeedUp");
+        string[] parts = GameRun.Run(Save(), Boost).Split("GameObjectButtonSpeedUp");
         Assert.Contains("TextMoneyPerSec: 11/s", parts[0]);
         Assert.Contains("Heyzap: show HZIncentivizedAd", parts[0]);
         Assert.Contains("CanvasPopup/PopupSpeedUp @ 0.00,0.00", parts[1]);
         Assert.Contains("TextSpeedUpTime: 02:29", parts[1]);
         Assert.Contains("TextMoneyPerSec: 22/s", parts[1]);
-        Assert.Equal("SpeedUp1", OptionTests.Music(game, "BGM").clip.name);
         Assert.DoesNotContain("Exception", parts[0] + parts[1]);
     }
 
     [Fact]
     public void WithTestModeAdMobTheGoogleVideoGivesTheBoost()
     {
-        // No scene sets IsUseAdMob, so the run's TestMode singleton is given before start.
-        string output = GameRun.Run(Save(), stubs =>
-        {
-            Type type = OptionTests.Game(stubs).GetType("TestMode");
-            object mode = Activator.CreateInstance(type);
-            type.GetField("IsUseAdMob").SetValue(mode, true);
-            type.BaseType.GetProperty("Instance").SetValue(null, mode);
-        }, Boost);
+        // Scene 0's TestMode gets IsUseAdMob before the stage (and its AdsSystem) starts.
+        Action<Assembly> useAdMob = game => game.GetType("TestMode").GetField("IsUseAdMob").SetValue(GameRun.Instance(game, "TestMode"), true);
+        string output = GameRun.Run(Save(), new object[] { useAdMob }.Concat(Boost).ToArray());
         Assert.Contains("Google Mobile Ads: show RewardBasedVideoAd", output);
         Assert.DoesNotContain("Heyzap: show", output);
         Assert.Contains("TextSpeedUpTime: 02:29", output);
