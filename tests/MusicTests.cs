@@ -13,7 +13,16 @@ public class MusicTests
         object music = GameRun.Instance(game, "MusicSystem");
         object source = music.GetType().GetField("BGM", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(music);
         object clip = source.GetType().GetProperty("clip").GetValue(source);
-        Console.WriteLine("BGM: " + clip.GetType().GetProperty("name").GetValue(clip) + " " + source.GetType().GetProperty("isPlaying").GetValue(source));
+        Console.WriteLine("Audio: " + clip.GetType().GetProperty("name").GetValue(clip) + " " + source.GetType().GetProperty("isPlaying").GetValue(source));
+    };
+
+    // Prints the clip of the last one-shot on MusicSystem's sound source.
+    private static readonly Action<Assembly> Sound = game =>
+    {
+        object music = GameRun.Instance(game, "MusicSystem");
+        object source = music.GetType().GetField("Sound", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(music);
+        object clip = source.GetType().GetProperty("lastOneShot").GetValue(source);
+        Console.WriteLine("Audio: sound " + clip.GetType().GetProperty("name").GetValue(clip));
     };
 
     private static string[] Run(params object[] commands)
@@ -24,7 +33,7 @@ public class MusicTests
         File.WriteAllText(file, File.ReadAllText(file)[..^2] + ",{}]}");
         string output = GameRun.Run(save, commands.Append("quit").ToArray());
         Assert.DoesNotContain("Exception", output);
-        return Regex.Matches(output, @"BGM: (.*)").Select(m => m.Groups[1].Value).ToArray();
+        return Regex.Matches(output, @"Audio: (.*)").Select(m => m.Groups[1].Value).ToArray();
     }
 
     [Fact]
@@ -38,5 +47,11 @@ public class MusicTests
     public void SpeedUpMusicPlaysWhileBoostedThenStageMusicAgain()
     {
         Assert.Equal(new[] { "SpeedUp1 True", "Stage1 True" }, Run("wait 1", "tap SpeedUpGroup/GameObjectButtonSpeedUp", "wait 1", Bgm, "wait 150", Bgm));
+    }
+
+    [Fact]
+    public void BuyingPlaysItsSound()
+    {
+        Assert.Equal(new[] { "sound ShopMoneyBuy" }, Run("wait 1", "tap GameObjectButtonBuy", Sound));
     }
 }

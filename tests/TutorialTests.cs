@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 public class TutorialTests
@@ -14,6 +16,21 @@ public class TutorialTests
         Assert.Contains("FinishStep(s12_OpenShop) => s13_RatePopup", output);
         Assert.Contains("CanvasPopup/PopupRate @ 0.00,0.00", output);
         Assert.Contains("FinishStep(s13_RatePopup) => s14_OpenStage2", output);
+        Assert.DoesNotContain("Exception", output);
+    }
+
+    [Fact]
+    public void FirstStageFromANewSaveByFollowingTheFinger()
+    {
+        string pets = "drag DogePlace_0/Doge(Clone) DogePlace_1/Doge(Clone)", race = "drag DogePlace_1/Doge(Clone) FootPrintGroup", yes = "tap TipsNewDoge/GameObjectButtonYes";
+        string output = GameRun.Run(GameRun.NewSave(), "wait 2", "screen", "tap GameObjectButtonBuy", "wait 2", "tap GameObjectButtonBuy", "wait 2",
+            pets, "wait 2", yes, "wait 1", race, "wait 2", "screen", "tap DogePlace_1/Doge(Clone)", "wait 2", "tap DogePlace_0/Doge(Clone)", "wait 2",
+            pets, "wait 2", yes, "wait 1", race, "wait 1", "screen", "quit");
+        Assert.Contains("CurrStep(s1_Buy_1stDog)", output);
+        Assert.Equal(new[] { "s1_Buy_1stDog", "s2_Buy_2ndDog", "s3_Fuse", "s4_DragDogToRace", "s5_WaitToGetMoney", "s6_RecallDog", "s7_NewBox",
+            "s8_BoxClick", "s9_Fuse", "s10_DragDogToRace", "Finish_One_Stage" }, Regex.Matches(output, @"Analytics: FinishStep_(\w+)").Select(m => m.Groups[1].Value));
+        Assert.Contains("FinishStep(Finish_One_Stage) => s12_OpenShop", output);
+        Assert.Equal(2, Regex.Matches(output, "TransformFinger @").Count);
         Assert.DoesNotContain("Exception", output);
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.AudioSource (Unity engine): holds its clip, volume, loop, mute and playing state; plays nothing.
+// Stand-in for UnityEngine.AudioSource (Unity engine): holds its clip, volume, loop, mute and playing state, and the clip of its last one-shot; plays nothing.
 namespace UnityEngine
 {
     public sealed class AudioSource : Behaviour
@@ -8,9 +8,10 @@ namespace UnityEngine
         public bool loop { get; set; }
         public bool mute { get; set; }
         public bool isPlaying { get; private set; }
+        public AudioClip lastOneShot { get; private set; }
 
         public void Play() => isPlaying = clip != null;
         public void Stop() => isPlaying = false;
-        public void PlayOneShot(AudioClip clip) { }
+        public void PlayOneShot(AudioClip clip) => lastOneShot = clip;
     }
 }
