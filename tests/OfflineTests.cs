@@ -35,6 +35,17 @@ public class OfflineTests
     }
 
     [Fact]
+    public void AbsenceWhileATipShowsIsHeldBackAndPaidWithTheNext()
+    {
+        string output = GameRun.Run(RunnerSave(0), "wait 1", "pause", "wait 600", "resume", "wait 1", "pause", "wait 600", "resume", "wait 1",
+            "screen", "tap TipsOffline/GameObjectButtonYes", "pause", "wait 240", "resume", "wait 1", "screen", "quit");
+        string[] screens = output.Split("tap CanvasPopup/TipsOffline");
+        Assert.Contains("TipsOffline/TextTime: 00:10", screens[0]);
+        Assert.Contains("TipsOffline/TextTime: 00:14", screens[1]);
+        Assert.Contains("TipsOffline/TextMoney: 560", screens[1]);
+    }
+
+    [Fact]
     public void UnderThreeMinutesAwayShowsNothing()
     {
         string output = GameRun.Run(RunnerSave(0), "wait 1", "pause", "wait 170", "resume", "wait 1", "screen", "quit");

@@ -1,11 +1,11 @@
 // Stand-in for UnityEngine.EventSystems.PointerEventData (Unity engine): the pointer state the host fills for each event.
 namespace UnityEngine.EventSystems
 {
-    public class PointerEventData : BaseEventData
+    public class PointerEventData
     {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public PointerEventData(EventSystem eventSystem) { }
 
-        public int pointerId { get; set; }
+        public int pointerId { get; }
 
         public Vector2 position { get; set; }      // screen point
 

@@ -22,7 +22,6 @@ namespace UnityEngine.UI
         public float horizontalNormalizedPosition
         {
             get { return Range.x > 0 ? -content.anchoredPosition.x / Range.x : 0f; }
-            set { var p = content.anchoredPosition; p.x = -value * Mathf.Max(Range.x, 0f); content.anchoredPosition = p; }
         }
 
         public float verticalNormalizedPosition

@@ -11,8 +11,8 @@ namespace UnityEngine
         public static string version => "1.0";
         public static string identifier => "com.mergepets.game";
         public static SystemLanguage systemLanguage => SystemLanguage.English;
-        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static int targetFrameRate { get; set; } = -1;
+        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
+        public static int targetFrameRate { get; set; }
 
         /// <summary>Env PERSISTENT_DATA_PATH if set, else LocalApplicationData/MergePets; created when missing.</summary>
         public static string persistentDataPath

@@ -11,7 +11,6 @@ namespace UnityEngine
         public AudioClip lastOneShot { get; private set; }
 
         public void Play() => isPlaying = clip != null;
-        public void Stop() => isPlaying = false;
         public void PlayOneShot(AudioClip clip) => lastOneShot = clip;
     }
 }

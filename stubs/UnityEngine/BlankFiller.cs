@@ -45,7 +45,7 @@ namespace UnityEngine
         private static bool Blankable(Type t)
         {
             return t == typeof(GameObject) || t == typeof(AnimationCurve) || t == typeof(Sprite) || t == typeof(Font)
-                || t == typeof(AudioClip) || t == typeof(TextAsset)
+                || t == typeof(AudioClip)
                 || (typeof(Component).IsAssignableFrom(t) && t.Assembly == ComponentInfo.Stubs);
         }
 
@@ -62,10 +62,7 @@ namespace UnityEngine
             go.transformRef.SetParent(owner.transform, false);
             if (t == typeof(GameObject)) return go;
             if (typeof(Transform).IsAssignableFrom(t)) return go.AddComponent(t);
-            Component c = go.AddComponent(t.IsAbstract ? Concrete(t) : t);
-            PropertyInfo text = t.Name == "Text" ? t.GetProperty("text") : null;
-            if (text != null && text.GetValue(c) == null) text.SetValue(c, string.Empty);
-            return c;
+            return go.AddComponent(t.IsAbstract ? Concrete(t) : t);
         }
 
         private static Type Concrete(Type t)

@@ -3,9 +3,7 @@ namespace UnityEngine
 {
     public sealed class Camera : Behaviour
     {
-        public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
-        public float aspect => (float)Screen.width / Screen.height;
 
         /// <summary>The first enabled camera on an active object of the live scene.</summary>
         public static Camera main

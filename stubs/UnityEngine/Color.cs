@@ -1,9 +1,6 @@
 // Stand-in for UnityEngine.Color (Unity engine): an RGBA colour of floats from 0 to 1.
-using System;
-
 namespace UnityEngine
 {
-    [Serializable]
     public struct Color
     {
         public float r;

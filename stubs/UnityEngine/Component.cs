@@ -17,6 +17,5 @@ namespace UnityEngine
         public T GetComponent<T>() => gameObjectRef.GetComponent<T>();
         public T[] GetComponents<T>() => gameObjectRef.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObjectRef.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObjectRef.GetComponentsInChildren<T>(includeInactive);
     }
 }

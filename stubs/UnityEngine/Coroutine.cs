@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         private const int Null = 0, Seconds = 1, Realtime = 2, Fixed = 3, EndOfFrame = 4, Other = 5;
 

@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public static class Gizmos
     {
-        public static Color color { get; set; }
+        public static Color color { set { } }
 
         public static void DrawWireCube(Vector3 center, Vector3 size) { }
     }

@@ -10,7 +10,6 @@ namespace UnityEngine
         private sealed class Store
         {
             public Dictionary<string, int> Ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> Floats { get; set; } = new Dictionary<string, float>();
             public Dictionary<string, string> Strings { get; set; } = new Dictionary<string, string>();
         }
 
@@ -24,25 +23,18 @@ namespace UnityEngine
         internal static void Forget() => store = null;
 
         public static int GetInt(string key, int defaultValue = 0) => Data.Ints.TryGetValue(key, out int v) ? v : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => Data.Floats.TryGetValue(key, out float v) ? v : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Data.Strings.TryGetValue(key, out string v) ? v : defaultValue;
 
         public static void SetInt(string key, int value) { Remove(key); Data.Ints[key] = value; Save(); }
-        public static void SetFloat(string key, float value) { Remove(key); Data.Floats[key] = value; Save(); }
         public static void SetString(string key, string value) { Remove(key); Data.Strings[key] = value; Save(); }
 
-        public static bool HasKey(string key) => Data.Ints.ContainsKey(key) || Data.Floats.ContainsKey(key) || Data.Strings.ContainsKey(key);
-
         public static void DeleteKey(string key) { Remove(key); Save(); }
-
-        public static void DeleteAll() { store = new Store(); Save(); }
 
         public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Data));
 
         private static void Remove(string key)
         {
             Data.Ints.Remove(key);
-            Data.Floats.Remove(key);
             Data.Strings.Remove(key);
         }
     }

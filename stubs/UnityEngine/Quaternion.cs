@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 
 namespace UnityEngine
 {
-    [Serializable, DataContract]
+    [DataContract]
     public struct Quaternion
     {
         [DataMember] public float x;
@@ -24,8 +24,6 @@ namespace UnityEngine
             var qz = new Quaternion(0f, 0f, (float)Math.Sin(hz), (float)Math.Cos(hz));
             return qy * qx * qz;
         }
-
-        public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
 
         public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 
@@ -49,7 +47,6 @@ namespace UnityEngine
                 }
                 return new Vector3(Wrap(ex), Wrap(ey), Wrap(ez));
             }
-            set { this = Euler(value); }
         }
 
         private static float Wrap(double radians)

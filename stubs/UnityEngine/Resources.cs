@@ -10,8 +10,6 @@ namespace UnityEngine
         private static readonly Dictionary<string, TextAsset> texts = new Dictionary<string, TextAsset>();
         private static readonly string[] extensions = { ".json", ".txt", ".bytes" };
 
-        public static Object Load(string path) => Load(path, typeof(Object));
-
         public static Object Load(string path, Type systemTypeInstance)
         {
             Object asset = Engine.Resource(path);

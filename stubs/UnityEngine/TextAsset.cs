@@ -3,8 +3,6 @@ namespace UnityEngine
 {
     public sealed class TextAsset : Object
     {
-        public TextAsset() : this(string.Empty) { }
-
         public TextAsset(string text) { this.text = text; }
 
         public string text { get; }

@@ -8,6 +8,5 @@ namespace UnityEngine
         public static float deltaTime => Engine.InFixedStep ? fixedDeltaTime : FrameTime;
         public static float fixedDeltaTime => 0.02f;
         public static float time => (float)Engine.GameTime;
-        public static float realtimeSinceStartup => (float)Engine.RealTime;
     }
 }

@@ -1,14 +1,12 @@
 // Stand-in for UnityEngine.Vector2 (Unity engine): a 2D vector with Unity's operators and helpers.
 using System;
-using System.Runtime.Serialization;
 
 namespace UnityEngine
 {
-    [Serializable, DataContract]
     public struct Vector2
     {
-        [DataMember] public float x;
-        [DataMember] public float y;
+        public float x;
+        public float y;
 
         public Vector2(float x, float y) { this.x = x; this.y = y; }
 
@@ -21,10 +19,7 @@ namespace UnityEngine
 
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-        public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-        public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
-        public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
         public static bool operator ==(Vector2 a, Vector2 b) => (a - b).sqrMagnitude < 9.99999944E-11f;
         public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
 

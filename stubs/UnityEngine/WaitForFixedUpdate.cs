@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.WaitForFixedUpdate (Unity engine): a coroutine resumes after the next fixed step.
 namespace UnityEngine
 {
-    public sealed class WaitForFixedUpdate : YieldInstruction
+    public sealed class WaitForFixedUpdate
     {
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.WaitForSecondsRealtime (Unity engine): a coroutine waits this much clock time.
 namespace UnityEngine
 {
-    public sealed class WaitForSecondsRealtime : YieldInstruction
+    public sealed class WaitForSecondsRealtime
     {
         internal readonly float seconds;
 
