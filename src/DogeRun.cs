@@ -189,7 +189,12 @@ public class DogeRun : MonoBehaviour, IUpdateMono, ISpeedObserver
         if (Singleton<PlayerDataSystem>.Instance.CurrStep == eToturialStep.s5_WaitToGetMoney)
         {
             GameSystem.Tutorial.FinishStep(eToturialStep.s5_WaitToGetMoney);
+        }
+        // The recall step shows on the pet once, also for a runner restored at that step.
+        if (Singleton<PlayerDataSystem>.Instance.CurrStep == eToturialStep.s6_RecallDog && TutorialShow != null)
+        {
             TutorialShow();
+            TutorialShow = null;
         }
     }
 

@@ -33,4 +33,16 @@ public class TutorialTests
         Assert.Equal(2, Regex.Matches(output, "TransformFinger @").Count);
         Assert.DoesNotContain("Exception", output);
     }
+
+    [Fact]
+    public void RunnerRestoredAtTheRecallStepCanBeRecalled()
+    {
+        string save = GameRun.NewSave(), path = System.IO.Path.Combine(save, "GameSave.dat");
+        GameRun.WriteSave(save, "s6_RecallDog", 1, 1793, "Doge1_2", null, "Doge1_2");
+        System.IO.File.WriteAllText(path, System.IO.File.ReadAllText(path).Replace("{\"ID\":\"Doge1_2\"}",
+            "{\"ID\":\"Doge1_2\",\"IsOnRace\":true,\"NowPos\":{\"x\":4.6,\"y\":0},\"DogeRunStateNow\":0}"));
+        string output = GameRun.Run(save, "wait 2", "tap DogePlace_1/Doge(Clone)", "wait 1", "quit");
+        Assert.Contains("FinishStep(s6_RecallDog) => s7_NewBox", output);
+        Assert.DoesNotContain("not hit", output);
+    }
 }
