@@ -26,6 +26,10 @@ namespace Heyzap
 
         public static void Show()
         {
+            if (!Fetched)
+            {
+                return;
+            }
             UnityEngine.Debug.Log("Heyzap: show " + typeof(T).Name);
             foreach (string state in new[] { "show", "audio_finished", "hide" })
             {
