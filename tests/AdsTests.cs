@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Text.Json.Nodes;
 using Xunit;
 
 public class AdsTests
@@ -19,14 +20,12 @@ public class AdsTests
         }
     };
 
-    private static readonly Action<Assembly> UseAdMob = game => game.GetType("TestMode").GetField("IsUseAdMob").SetValue(GameRun.Instance(game, "TestMode"), true);
+    internal static readonly Action<Assembly> UseAdMob = game => game.GetType("TestMode").GetField("IsUseAdMob").SetValue(GameRun.Instance(game, "TestMode"), true);
 
     private static string Save()
     {
-        string save = GameRun.NewSave();
-        GameRun.WriteSave(save, "Finish_All", 20, 5000, "Doge1_13", "Doge1_13");
-        string file = Path.Combine(save, "GameSave.dat");
-        File.WriteAllText(file, File.ReadAllText(file)[..^2] + ",{}]}");
+        string save = GameRun.NewSave("Finish_All", 20, 5000, "Doge1_13", "Doge1_13");
+        GameRun.EditStages(save, stages => stages.Add(new JsonObject()));
         return save;
     }
 

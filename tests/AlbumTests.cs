@@ -8,12 +8,7 @@ using Xunit;
 public class AlbumTests
 {
     /// <summary>Had: Corgi (Doge1_3, page 0 slot 2) on the board and the best pet Boxer (Doge1_9, page 1 slot 0).</summary>
-    private static string Save()
-    {
-        string save = GameRun.NewSave();
-        GameRun.WriteSave(save, "s13_RatePopup", 5, 5000, "Doge1_9", "Doge1_3");
-        return save;
-    }
+    private static string Save() => GameRun.NewSave("s13_RatePopup", 5, 5000, "Doge1_9", "Doge1_3");
 
     /// <summary>The page dot drawn in the current-page colour (the reddest; the host prints no colours).</summary>
     private static int RedDot(Assembly game)

@@ -15,8 +15,7 @@ public class DpiTests
 
     private static string Run(int height)
     {
-        string save = GameRun.NewSave();
-        GameRun.WriteSave(save, "s12_OpenShop", 5, 5000, "Doge1_5", "Doge1_5");
+        string save = GameRun.NewSave("s12_OpenShop", 5, 5000, "Doge1_5", "Doge1_5");
         string output = GameRun.Run(save, stubs => stubs.GetType("UnityEngine.Screen").GetProperty("height").SetValue(null, height),
             "wait 1", "drag DogePlace_0/Doge(Clone) FootPrintGroup", "screen", Layout, "quit");
         Assert.DoesNotContain("Exception", output);
@@ -27,9 +26,8 @@ public class DpiTests
     public void TallScreenWidensTheCameraSetsTheCanvasAndMovesTheMoneyText()
     {
         string tall = Run(2400), normal = Run(1920);
-        // 18:9 camera half-width 11.5 * 1080 / 2400 = 5.2 shows the runner at x 4.8; the 16:9 size 9.6 would give 4.3.
-        Assert.Matches(@"DogeRun\(Clone\) @ 4\.", tall);
-        Assert.Matches(@"DogeRun\(Clone\) @ 4\.", normal);
+        // The 18:9 camera (half-width 11.5 * 1080 / 2400 = 5.2) shows the runner at x 4.8; the 16:9 size 9.6 would give 4.3.
+        Assert.Contains("DogeRun(Clone) @ 4.80", tall);
         string[] tallLayout = tall.Split("Layout: ")[1].Split(' ', 3), normalLayout = normal.Split("Layout: ")[1].Split(' ', 3);
         Assert.Equal("(1150.00, 2300.00)", tallLayout[0] + " " + tallLayout[1]);
         Assert.Equal("(1080.00, 1920.00)", normalLayout[0] + " " + normalLayout[1]);

@@ -5,8 +5,7 @@ public class EscapeTests
     [Fact]
     public void BackKeyClosesPopupsInOrderThenAsksToQuitAndYesEnds()
     {
-        string save = GameRun.NewSave();
-        GameRun.WriteSave(save, "Finish_One_Stage", 3, 5000, "Doge1_3", "Doge1_3");
+        string save = GameRun.NewSave("Finish_One_Stage", 3, 5000, "Doge1_3", "Doge1_3");
         string output = GameRun.Run(save, "wait 1", "tap GameObjectButtonOption", "tap GameObjectButtonAlbum", "screen",
             "key escape", "screen", "key escape", "screen", "key escape", "screen", "key escape", "screen",
             "key escape", "tap PopupQuit/GameObjectButtonYes", "screen", "quit");

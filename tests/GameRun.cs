@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Loader;
+using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 
 /// <summary>
@@ -44,6 +45,23 @@ public static class GameRun
         string stage = "{\"Level\":" + level + ",\"Money\":" + money + ",\"MaxDogeID\":\"" + maxDogeID
             + "\",\"DogeHave\":[\"" + maxDogeID + "\"],\"DogePlaceStates\":[" + string.Join(",", states) + "]}";
         File.WriteAllText(Path.Combine(save, "GameSave.dat"), "{\"NoobStep\":\"" + step + "\",\"StageDatas\":[" + stage + "]}");
+    }
+
+    /// <summary>A new save folder holding WriteSave's stage-1 save.</summary>
+    public static string NewSave(string step, int level, long money, string maxDogeID, params string[] places)
+    {
+        string save = NewSave();
+        WriteSave(save, step, level, money, maxDogeID, places);
+        return save;
+    }
+
+    /// <summary>Changes the saved stages (GameSave.dat's StageDatas) in place, e.g. adds stage 2.</summary>
+    public static void EditStages(string save, Action<JsonArray> edit)
+    {
+        string file = Path.Combine(save, "GameSave.dat");
+        JsonNode json = JsonNode.Parse(File.ReadAllText(file));
+        edit(json["StageDatas"].AsArray());
+        File.WriteAllText(file, json.ToJsonString());
     }
 
     /// <summary>

@@ -7,12 +7,7 @@ public class MergeTests
     internal const string Merge = "drag DogePlace_0/Doge(Clone) DogePlace_1/Doge(Clone)";
 
     /// <summary>A stage-1 save at s14_OpenStage2: past the tutorial until best pet 13 (at Finish_One_Stage no pet drags).</summary>
-    internal static string Save(int level, long money, string best, params string[] pets)
-    {
-        string save = GameRun.NewSave();
-        GameRun.WriteSave(save, "s14_OpenStage2", level, money, best, pets);
-        return save;
-    }
+    internal static string Save(int level, long money, string best, params string[] pets) => GameRun.NewSave("s14_OpenStage2", level, money, best, pets);
 
     /// <summary>Stage 1 as the game saved it on quit.</summary>
     internal static JsonNode Stage(string save) => JsonNode.Parse(File.ReadAllText(Path.Combine(save, "GameSave.dat")))["StageDatas"][0];

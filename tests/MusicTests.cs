@@ -1,36 +1,28 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
 
 public class MusicTests
 {
-    // Prints the clip on MusicSystem's music source (the host names each clip after its BGMName) and whether it plays.
-    private static readonly Action<Assembly> Bgm = game =>
+    /// <summary>MusicSystem's audio source of that field name (BGM or Sound).</summary>
+    internal static dynamic Source(Assembly game, string name)
     {
         object music = GameRun.Instance(game, "MusicSystem");
-        object source = music.GetType().GetField("BGM", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(music);
-        object clip = source.GetType().GetProperty("clip").GetValue(source);
-        Console.WriteLine("Audio: " + clip.GetType().GetProperty("name").GetValue(clip) + " " + source.GetType().GetProperty("isPlaying").GetValue(source));
-    };
+        return music.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(music);
+    }
 
-    // Prints the clip of the last one-shot on MusicSystem's sound source.
-    private static readonly Action<Assembly> Sound = game =>
-    {
-        object music = GameRun.Instance(game, "MusicSystem");
-        object source = music.GetType().GetField("Sound", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(music);
-        object clip = source.GetType().GetProperty("lastOneShot").GetValue(source);
-        Console.WriteLine("Audio: sound " + clip.GetType().GetProperty("name").GetValue(clip));
-    };
+    // The music's clip (the host names each clip after its BGMName) and whether it plays; the last sound.
+    private static readonly Action<Assembly> Bgm = game => Console.WriteLine("Audio: " + Source(game, "BGM").clip.name + " " + Source(game, "BGM").isPlaying);
+
+    private static readonly Action<Assembly> Sound = game => Console.WriteLine("Audio: sound " + Source(game, "Sound").lastOneShot.name);
 
     private static string[] Run(params object[] commands)
     {
-        string save = GameRun.NewSave();
-        GameRun.WriteSave(save, "Finish_All", 20, 5000, "Doge1_13", "Doge1_13");
-        string file = Path.Combine(save, "GameSave.dat");
-        File.WriteAllText(file, File.ReadAllText(file)[..^2] + ",{}]}");
+        string save = GameRun.NewSave("Finish_All", 20, 5000, "Doge1_13", "Doge1_13");
+        GameRun.EditStages(save, stages => stages.Add(new JsonObject()));
         string output = GameRun.Run(save, commands.Append("quit").ToArray());
         Assert.DoesNotContain("Exception", output);
         return Regex.Matches(output, @"Audio: (.*)").Select(m => m.Groups[1].Value).ToArray();

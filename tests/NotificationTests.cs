@@ -5,8 +5,7 @@ public class NotificationTests
     [Fact]
     public void LeavingSchedulesThemAndComingBackClearsThem()
     {
-        string save = GameRun.NewSave();
-        GameRun.WriteSave(save, "Finish_One_Stage", 3, 5000, "Doge1_3", "Doge1_3");
+        string save = GameRun.NewSave("Finish_One_Stage", 3, 5000, "Doge1_3", "Doge1_3");
         string output = GameRun.Run(save, "wait 1", "pause", "resume", "quit");
         int paused = output.IndexOf("paused"), resumed = output.IndexOf("resumed");
         Assert.Matches(@"Notification scheduled: .+ #[02]: .+ in 86400 s", output);

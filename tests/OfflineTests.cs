@@ -11,13 +11,13 @@ public class OfflineTests
     /// <summary>A stage-1 save past the first stage: a Corgi (profit 40) racing, a Shiba on place 1, left hoursAway ago.</summary>
     private static string RunnerSave(double hoursAway)
     {
-        string save = GameRun.NewSave(), path = Path.Combine(save, "GameSave.dat");
-        GameRun.WriteSave(save, "s13_RatePopup", 5, 5000, "Doge1_3", "Doge1_3", "Doge1_2");
-        JsonNode json = JsonNode.Parse(File.ReadAllText(path));
-        json["StageDatas"][0]["LeaveStageTime"] = DateTime.Now.AddHours(-hoursAway);
-        json["StageDatas"][0]["DogePlaceStates"][0] = JsonNode.Parse(
-            "{\"ID\":\"Doge1_3\",\"IsOnRace\":true,\"NowPos\":{\"x\":-0.24,\"y\":7.79},\"NowAngle\":{\"z\":0.725,\"w\":0.688},\"DogeRunStateNow\":1}");
-        File.WriteAllText(path, json.ToJsonString());
+        string save = GameRun.NewSave("s13_RatePopup", 5, 5000, "Doge1_3", "Doge1_3", "Doge1_2");
+        GameRun.EditStages(save, stages =>
+        {
+            stages[0]["LeaveStageTime"] = DateTime.Now.AddHours(-hoursAway);
+            stages[0]["DogePlaceStates"][0] = JsonNode.Parse(
+                "{\"ID\":\"Doge1_3\",\"IsOnRace\":true,\"NowPos\":{\"x\":-0.24,\"y\":7.79},\"NowAngle\":{\"z\":0.725,\"w\":0.688},\"DogeRunStateNow\":1}");
+        });
         return save;
     }
 

@@ -8,11 +8,7 @@ public class OptionTests
 {
     // Prints whether MusicSystem's music and sound sources are muted (nothing on screen shows it).
     private static readonly Action<Assembly> Mutes = game =>
-    {
-        object music = GameRun.Instance(game, "MusicSystem");
-        dynamic Source(string name) => music.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(music);
-        Console.WriteLine("mutes: " + Source("BGM").mute + " " + Source("Sound").mute);
-    };
+        Console.WriteLine("mutes: " + MusicTests.Source(game, "BGM").mute + " " + MusicTests.Source(game, "Sound").mute);
 
     [Fact]
     public void SwitchesMuteAndStayMutedOnTheNextStartAndRateOpensTheStore()

@@ -20,8 +20,7 @@ public class RaceTests
     [Fact]
     public void RunnerEarnsItsRateDoubledInSpeedUpAndATapRecallsIt()
     {
-        string save = GameRun.NewSave();
-        GameRun.WriteSave(save, "s12_OpenShop", 4, 5000, "Doge1_4", "Doge1_4");
+        string save = GameRun.NewSave("s12_OpenShop", 4, 5000, "Doge1_4", "Doge1_4");
         string output = GameRun.Run(save, "wait 1", Drag0, "wait 1.6", "screen", "wait 1", "screen",
             "tap SpeedUpGroup/GameObjectButtonSpeedUp", "wait 1", "screen", "wait 1", "screen",
             "tap DogePlace_0/Doge(Clone)", "wait 1", "screen", "wait 1", "screen", "quit");
@@ -41,8 +40,7 @@ public class RaceTests
     [Fact]
     public void FullTrackPaysTenPercentMoreAndTakesNoMoreRunners()
     {
-        string save = GameRun.NewSave();
-        GameRun.WriteSave(save, "s12_OpenShop", 2, 5000, "Doge1_4", "Doge1_4", "Doge1_4", "Doge1_4");
+        string save = GameRun.NewSave("s12_OpenShop", 2, 5000, "Doge1_4", "Doge1_4", "Doge1_4", "Doge1_4");
         string output = GameRun.Run(save, "wait 1", Drag0, "screen", "drag DogePlace_1/Doge(Clone) FootPrintGroup",
             "drag DogePlace_2/Doge(Clone) FootPrintGroup", "wait 1", "screen", "quit");
         Assert.Equal(new long[] { 80, 176 }, Rate(output));
@@ -54,8 +52,7 @@ public class RaceTests
     [Fact]
     public void RunnerSavedOnQuitRunsOnAfterRestart()
     {
-        string save = GameRun.NewSave();
-        GameRun.WriteSave(save, "s12_OpenShop", 4, 5000, "Doge1_4", "Doge1_4");
+        string save = GameRun.NewSave("s12_OpenShop", 4, 5000, "Doge1_4", "Doge1_4");
         float[] left = Runners(GameRun.Run(save, "wait 1", Drag0, "wait 2", "screen", "quit")).Last();
         string output = GameRun.Run(save, "wait 1", "screen", "wait 1", "screen", "quit");
         float[][] runs = Runners(output);

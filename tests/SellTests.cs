@@ -19,8 +19,7 @@ public class SellTests
     [Fact]
     public void NothingIsSoldBeforeTheFirstStageEnds()
     {
-        string save = GameRun.NewSave();
-        GameRun.WriteSave(save, "s9_Fuse", 1, 1000, "Doge1_3", "Doge1_3", "Doge1_1");
+        string save = GameRun.NewSave("s9_Fuse", 1, 1000, "Doge1_3", "Doge1_3", "Doge1_1");
         string output = GameRun.Run(save, "wait 1", "drag DogePlace_0/Doge(Clone)" + Sell, "wait 1", "screen", "quit");
         Assert.Contains("TextMoney: 1,000", output);
         Assert.Matches(@"DogePlace_0/Doge\(Clone\) @", output);

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -7,12 +8,7 @@ public class ShopTests
     private const string Pets = @"DogePlace_\d+/Doge\(Clone\) @";
 
     /// <summary>Stage 1 past its tutorial stage, best pet Boxer (level 9): pets up to level 5 are for sale.</summary>
-    private static string Save(long money, params string[] places)
-    {
-        string save = GameRun.NewSave();
-        GameRun.WriteSave(save, "s13_RatePopup", 5, money, "Doge1_9", places);
-        return save;
-    }
+    private static string Save(long money, params string[] places) => GameRun.NewSave("s13_RatePopup", 5, money, "Doge1_9", places);
 
     [Fact]
     public void ShopListsPetsAndBuyingChargesPlacesAndRaisesPrice()
@@ -65,10 +61,8 @@ public class ShopTests
     [InlineData(2, "Finish_All", 6, true)]
     public void ShopButtonShowsPastFirstStageAndInStageTwoFromBestLevelSix(int stage, string step, int best, bool shown)
     {
-        string save = GameRun.NewSave(), id = "\"Doge" + stage + "_" + best + "\"";
-        string data = "{\"MaxDogeID\":" + id + ",\"DogeHave\":[" + id + "]}";
-        string stages = stage == 2 ? data.Replace("Doge2", "Doge1") + "," + data : data;
-        File.WriteAllText(Path.Combine(save, "GameSave.dat"), "{\"NoobStep\":\"" + step + "\",\"StageDatas\":[" + stages + "]}");
+        string save = GameRun.NewSave(step, 1, 0, "Doge1_" + best), id = "Doge2_" + best;
+        if (stage == 2) GameRun.EditStages(save, stages => stages.Add(new JsonObject { ["MaxDogeID"] = id, ["DogeHave"] = new JsonArray(id) }));
         File.WriteAllText(Path.Combine(save, "PlayerPrefs.json"), "{\"Ints\":{\"GoToStage\":" + stage + "}}");
         string output = GameRun.Run(save, "wait 1", "tap GameObjectButtonShop", "screen", "quit");
         Assert.Equal(shown, output.Contains("PopupShop @"));

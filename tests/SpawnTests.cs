@@ -22,8 +22,7 @@ public class SpawnTests
     [Fact]
     public void NoTimedSpawnBeforeTheFirstStageEnds()
     {
-        string save = GameRun.NewSave();
-        GameRun.WriteSave(save, "s9_Fuse", 1, 0, "Doge1_3", "Doge1_3");
+        string save = GameRun.NewSave("s9_Fuse", 1, 0, "Doge1_3", "Doge1_3");
         string output = GameRun.Run(save, "wait 200", "screen", "quit");
         Assert.Equal(0, Boxes(output));
         Assert.DoesNotContain("Rabbit @", output);

@@ -1,8 +1,5 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Text.Json.Nodes;
 using Xunit;
 
 public class SpeedUpTests
@@ -14,10 +11,8 @@ public class SpeedUpTests
 
     private static string Save(int boostMinutes = 0)
     {
-        string save = MergeTests.Save(1, 0, "Doge1_4", "Doge1_4", "Doge1_1"), path = Path.Combine(save, "GameSave.dat");
-        JsonNode json = JsonNode.Parse(File.ReadAllText(path));
-        json["StageDatas"][0]["SpeedUpEndTime"] = DateTime.Now.AddMinutes(boostMinutes);
-        File.WriteAllText(path, json.ToJsonString());
+        string save = MergeTests.Save(1, 0, "Doge1_4", "Doge1_4", "Doge1_1");
+        GameRun.EditStages(save, stages => stages[0]["SpeedUpEndTime"] = DateTime.Now.AddMinutes(boostMinutes));
         return save;
     }
 
@@ -37,8 +32,7 @@ public class SpeedUpTests
     public void WithTestModeAdMobTheGoogleVideoGivesTheBoost()
     {
         // Scene 0's TestMode gets IsUseAdMob before the stage (and its AdsSystem) starts.
-        Action<Assembly> useAdMob = game => game.GetType("TestMode").GetField("IsUseAdMob").SetValue(GameRun.Instance(game, "TestMode"), true);
-        string output = GameRun.Run(Save(), new object[] { useAdMob }.Concat(Boost).ToArray());
+        string output = GameRun.Run(Save(), new object[] { AdsTests.UseAdMob }.Concat(Boost).ToArray());
         Assert.Contains("Google Mobile Ads: show RewardBasedVideoAd", output);
         Assert.DoesNotContain("Heyzap: show", output);
         Assert.Contains("TextSpeedUpTime: 02:29", output);

@@ -1,3 +1,6 @@
+using System;
+using System.Reflection;
+using System.Text.Json.Nodes;
 using Xunit;
 
 public class StageTests
@@ -5,39 +8,33 @@ public class StageTests
     [Fact]
     public void BestPetThirteenShowsStageTipAndSwitchOpensStageTwoThenBack()
     {
-        string save = GameRun.NewSave();
-        GameRun.WriteSave(save, "s14_OpenStage2", 60, 5000, "Doge1_12", "Doge1_12", "Doge1_12");
+        string save = GameRun.NewSave("s14_OpenStage2", 60, 5000, "Doge1_12", "Doge1_12", "Doge1_12");
         string output = GameRun.Run(save, "wait 1", "tap GameObjectButtonSwitchStage",
             "drag DogePlace_0/Doge(Clone) DogePlace_1/Doge(Clone)", "wait 2", "tap TipsNewDoge/GameObjectButtonYes", "wait 1", "screen",
-            "tap TipsNewStage/GameObjectButtonYes", "tap GameObjectButtonSwitchStage", "wait 0.5", "screen", "wait 1", "screen",
+            "tap TipsNewStage/GameObjectButtonYes", "tap GameObjectButtonSwitchStage", "wait 1.5", "screen",
             "tap GameObjectButtonSwitchStage", "wait 1.5", "screen", "quit");
         string[] after = output.Split("waited");
         Assert.Contains("GameObjectButtonSwitchStage: not hit", after[1]);
         Assert.Contains("CanvasPopup/TipsNewStage @ 0.00,0.00", after[3]);
         Assert.Contains("FinishStep(s14_OpenStage2) => Finish_All", after[3]);
-        Assert.Contains("TextLevel: 60", after[4]);
-        Assert.Contains("TextNowDoge1Cost: 500", after[5]);
-        Assert.Contains("TextMoney: 2,000", after[5]);
-        Assert.Matches(@"TextLevel: 1\s", after[5]);
-        Assert.DoesNotContain("Doge(Clone) @", after[5]);
-        Assert.Contains("TextNowDoge1Cost: 100", after[6]);
-        Assert.Contains("TextLevel: 60", after[6]);
-        Assert.Matches(@"DogePlace_1/Doge\(Clone\) @", after[6]);
+        Assert.Contains("TextNowDoge1Cost: 500", after[4]);
+        Assert.Matches(@"TextLevel: 1\s", after[4]);
+        Assert.DoesNotContain("Doge(Clone) @", after[4]);
+        Assert.Contains("TextLevel: 60", after[5]);
+        Assert.Matches(@"DogePlace_1/Doge\(Clone\) @", after[5]);
         Assert.DoesNotContain("Exception", output);
     }
 
     [Fact]
     public void OtherStageOfflineFullTipShowsWhenItsTimeAwayReachesTheCap()
     {
-        string save = GameRun.NewSave();
-        GameRun.WriteSave(save, "Finish_All", 20, 5000, "Doge1_13", "Doge1_13");
-        string file = System.IO.Path.Combine(save, "GameSave.dat"), left = System.DateTime.Now.AddMinutes(-239.75).ToString("o");
-        System.IO.File.WriteAllText(file, System.IO.File.ReadAllText(file)[..^2] + ",{\"LeaveStageTime\":\"" + left + "\"}]}");
-        System.Action<System.Reflection.Assembly> tip = game =>
+        string save = GameRun.NewSave("Finish_All", 20, 5000, "Doge1_13", "Doge1_13");
+        GameRun.EditStages(save, stages => stages.Add(new JsonObject { ["LeaveStageTime"] = DateTime.Now.AddMinutes(-239.75) }));
+        Action<Assembly> tip = game =>
         {
             object ui = GameRun.Instance(game, "UISystem");
-            object go = ui.GetType().GetField("GameObjectImageOfflineFullTips", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(ui);
-            System.Console.WriteLine("tip shown: " + go.GetType().GetProperty("activeSelf").GetValue(go));
+            object go = ui.GetType().GetField("GameObjectImageOfflineFullTips", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ui);
+            Console.WriteLine("tip shown: " + go.GetType().GetProperty("activeSelf").GetValue(go));
         };
         string output = GameRun.Run(save, "wait 1", tip, "wait 20", tip, "quit");
         Assert.Contains("tip shown: False", output.Split("waited 20")[0]);

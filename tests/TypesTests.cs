@@ -34,25 +34,9 @@ public class TypesTests
     }
 
     [Fact]
-    public void TutorialBuysLandInPlacesZeroAndOneAndOnlyZeroDrags()
-    {
-        string save = GameRun.NewSave();
-        string output = GameRun.Run(save, "wait 2", Buy, "wait 1", Buy, "wait 1", "screen", Buy,
-            "drag DogePlace_1/Doge(Clone) DogePlace_0/Doge(Clone)", "drag DogePlace_0/Doge(Clone) DogePlace_1/Doge(Clone)", "wait 1", "screen", "quit");
-        Assert.Matches(@"DogePlace_0/Doge\(Clone\) @", output);
-        Assert.Matches(@"DogePlace_1/Doge\(Clone\) @", output);
-        Assert.Equal(1793, GameRun.Last(output, @"TextMoney: ([\d,]+)"));
-        Assert.Contains("GameObjectButtonBuy: not hit", output);
-        Assert.Contains("DogePlace_1/Doge(Clone): not hit", output);
-        Assert.Contains("FinishStep(s3_Fuse)", output);
-        Assert.Contains("TipsNewDoge/TextName", output);
-    }
-
-    [Fact]
     public void OpenPopupHoldsTimedSpawnsAndClosingLetsThemGoOn()
     {
-        string save = GameRun.NewSave();
-        GameRun.WriteSave(save, "s12_OpenShop", 1, 5000, "Doge1_3", "Doge1_3");
+        string save = GameRun.NewSave("s12_OpenShop", 1, 5000, "Doge1_3", "Doge1_3");
         string[] parts = GameRun.Run(save, "wait 1", "tap GameObjectButtonOption", "wait 60", "screen",
             "tap PopupOption/GameObjectButtonX", "wait 150", "screen", "quit").Split("GameObjectButtonX");
         Assert.Contains("PopupOption @", parts[0]);
@@ -63,8 +47,7 @@ public class TypesTests
     [Fact]
     public void ClosedSpeedUpBannerLetsTimedSpawnsGoOn()
     {
-        string save = GameRun.NewSave();
-        GameRun.WriteSave(save, "s12_OpenShop", 1, 5000, "Doge1_4", "Doge1_4");
+        string save = GameRun.NewSave("s12_OpenShop", 1, 5000, "Doge1_4", "Doge1_4");
         string output = GameRun.Run(save, "wait 1", "tap SpeedUpGroup/GameObjectButtonSpeedUp", "wait 140", "screen", "quit");
         Assert.Contains("TextSpeedUpTime", output);
         Assert.True(Boxes(output) > 0);

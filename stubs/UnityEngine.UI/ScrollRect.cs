@@ -9,8 +9,6 @@ namespace UnityEngine.UI
     {
         public RectTransform content;
 
-        public bool horizontal = true;
-
         public bool vertical = true;
 
         public UnityEvent<Vector2> onValueChanged = new UnityEvent<Vector2>();
@@ -39,7 +37,7 @@ namespace UnityEngine.UI
         public void OnDrag(PointerEventData eventData)
         {
             Vector2 move = eventData.position - pointerStart;
-            content.anchoredPosition = contentStart + new Vector2(horizontal ? move.x : 0f, vertical ? move.y : 0f);
+            content.anchoredPosition = contentStart + new Vector2(move.x, vertical ? move.y : 0f);
         }
 
         public void OnEndDrag(PointerEventData eventData)

@@ -3,7 +3,6 @@ namespace UnityEngine
 {
     public sealed class Animator : Behaviour
     {
-        /// <summary>The state name last given to Play (the stand-in's record of it).</summary>
         public string currentState { get; private set; }
 
         public void Play(string stateName) => currentState = stateName;

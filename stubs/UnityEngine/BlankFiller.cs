@@ -1,7 +1,6 @@
 // Engine stand-in internals: fills the empty engine-object fields of game scripts with blanks, as a scene without its art would.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.Reflection;
 
 namespace UnityEngine
@@ -58,20 +57,11 @@ namespace UnityEngine
                 asset.name = name;
                 return asset;
             }
-            var go = new GameObject(name, owner.transform is RectTransform, true);
+            var go = new GameObject(name, owner.transform is RectTransform || t == typeof(RectTransform), true);
             go.transformRef.SetParent(owner.transform, false);
             if (t == typeof(GameObject)) return go;
-            if (typeof(Transform).IsAssignableFrom(t)) return go.AddComponent(t);
-            return go.AddComponent(t.IsAbstract ? Concrete(t) : t);
-        }
-
-        private static Type Concrete(Type t)
-        {
-            foreach (Type candidate in ComponentInfo.Stubs.GetTypes())
-            {
-                if (!candidate.IsAbstract && t.IsAssignableFrom(candidate)) return candidate;
-            }
-            throw new InvalidOperationException("No stand-in type for " + t.Name);
+            if (typeof(Transform).IsAssignableFrom(t)) return go.transformRef;
+            return go.AddComponent(t == typeof(Collider2D) ? typeof(BoxCollider2D) : t);
         }
     }
 }

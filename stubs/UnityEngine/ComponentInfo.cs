@@ -87,8 +87,7 @@ namespace UnityEngine
         private static FieldInfo[] SerializedFields(Type type)
         {
             var list = new List<FieldInfo>();
-            for (Type t = type; t != null && t != typeof(object) && t.Assembly != typeof(object).Assembly
-                && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Transform); t = t.BaseType)
+            for (Type t = type; t.Assembly != typeof(object).Assembly && !t.IsAssignableFrom(typeof(MonoBehaviour)) && t != typeof(Transform); t = t.BaseType)
             {
                 bool game = t.Assembly != Stubs;
                 foreach (FieldInfo f in t.GetFields(Declared))
@@ -101,7 +100,7 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public static bool IsSerializable(Type t)
+        private static bool IsSerializable(Type t)
         {
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
             if (t.IsArray) return t.GetArrayRank() == 1 && !t.GetElementType().IsArray && IsSerializable(t.GetElementType());

@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public sealed class Coroutine
     {
-        private const int Null = 0, Seconds = 1, Realtime = 2, Fixed = 3, EndOfFrame = 4, Other = 5;
+        private const int Null = 0, Seconds = 1, Realtime = 2, Fixed = 3, EndOfFrame = 4;
 
         internal readonly MonoBehaviour owner;
         internal bool done;
@@ -15,7 +15,6 @@ namespace UnityEngine
         private int kind;
         private int mark;
         private double resumeAt;
-        private Coroutine waitOn;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
@@ -79,10 +78,6 @@ namespace UnityEngine
                     kind = EndOfFrame;
                     if (Engine.InEndOfFrame) mark++;
                     break;
-                case Coroutine other:
-                    kind = Other;
-                    waitOn = other;
-                    break;
                 default:
                     kind = Null;
                     break;
@@ -98,7 +93,6 @@ namespace UnityEngine
                 case EndOfFrame: return phase == 2 && mark <= Engine.FrameCount;
                 case Seconds: return phase == 1 && mark < Engine.FrameCount && Engine.GameTime >= resumeAt - 1e-6;
                 case Realtime: return phase == 1 && mark < Engine.FrameCount && Engine.RealTime >= resumeAt - 1e-6;
-                case Other: return phase == 1 && waitOn.done;
                 default: return phase == 1 && mark < Engine.FrameCount;
             }
         }

@@ -94,11 +94,7 @@ namespace UnityEngine
             {
                 FixedSteps++;
                 InFixedStep = true;
-                Snapshot();
-                foreach (MonoBehaviour mb in snap)
-                {
-                    if (mb.started && mb.onEnabled && mb.info.FixedUpdate != null) Call(mb, mb.info.FixedUpdate);
-                }
+                SendAll(i => i.FixedUpdate);
                 ResumeCoroutines(0);
                 InFixedStep = false;
             }
@@ -109,11 +105,7 @@ namespace UnityEngine
                 mb.started = true;
                 if (mb.info.Start != null && Call(mb, mb.info.Start) is IEnumerator routine) StartCoroutine(mb, routine);
             }
-            Snapshot();
-            foreach (MonoBehaviour mb in snap)
-            {
-                if (mb.started && mb.onEnabled && mb.info.Update != null) Call(mb, mb.info.Update);
-            }
+            SendAll(i => i.Update);
             ResumeCoroutines(1);
             for (int i = 0; i < invokes.Count;)
             {
@@ -126,11 +118,7 @@ namespace UnityEngine
                 }
                 else i++;
             }
-            Snapshot();
-            foreach (MonoBehaviour mb in snap)
-            {
-                if (mb.started && mb.onEnabled && mb.info.LateUpdate != null) Call(mb, mb.info.LateUpdate);
-            }
+            SendAll(i => i.LateUpdate);
             InEndOfFrame = true;
             ResumeCoroutines(2);
             InEndOfFrame = false;
@@ -171,7 +159,7 @@ namespace UnityEngine
             {
                 foreach (MonoBehaviour mb in new List<MonoBehaviour>(behaviours))
                 {
-                    if (mb.awoken && mb.gameObjectRef.activeInHier && mb.info.OnApplicationQuit != null) Call(mb, mb.info.OnApplicationQuit);
+                    if (mb.awoken && mb.gameObjectRef.activeInHier) Call(mb, mb.info.OnApplicationQuit);
                 }
             }
             quit = true;
@@ -211,6 +199,15 @@ namespace UnityEngine
         {
             snap.Clear();
             snap.AddRange(behaviours);
+        }
+
+        private static void SendAll(Func<ComponentInfo, Func<MonoBehaviour, object>> message)
+        {
+            Snapshot();
+            foreach (MonoBehaviour mb in snap)
+            {
+                if (mb.started && mb.onEnabled) Call(mb, message(mb.info));
+            }
         }
 
         private static object Call(MonoBehaviour mb, Func<MonoBehaviour, object> message)
@@ -350,7 +347,7 @@ namespace UnityEngine
         internal static void Destroy(Object obj)
         {
             GameObject go = obj as GameObject ?? (obj as Component)?.gameObjectRef;
-            if (go == null || go.isAsset || obj is Transform || pendingDestroy.Contains(obj)) return;
+            if (go == null || go.isAsset || obj is Transform) return;
             pendingDestroy.Add(obj);
         }
 

@@ -48,11 +48,6 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
-            if (typeof(Transform).IsAssignableFrom(type))
-            {
-                if (type == typeof(RectTransform) && !(transformRef is RectTransform)) ToRectTransform();
-                return transformRef;
-            }
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObjectRef = this;
             components.Add(c);
@@ -66,18 +61,6 @@ namespace UnityEngine
                 }
             }
             return c;
-        }
-
-        private void ToRectTransform()
-        {
-            Transform old = transformRef;
-            var rt = new RectTransform { gameObjectRef = this, localPos = old.localPos, localRot = old.localRot, localScl = old.localScl, parentRef = old.parentRef };
-            if (old.parentRef != null) old.parentRef.children[old.parentRef.children.IndexOf(old)] = rt;
-            rt.children.AddRange(old.children);
-            foreach (Transform child in rt.children) child.parentRef = rt;
-            components[0] = rt;
-            transformRef = rt;
-            old.destroyed = true;
         }
 
         public T GetComponent<T>()

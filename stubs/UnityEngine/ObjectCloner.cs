@@ -58,12 +58,8 @@ namespace UnityEngine
             for (int i = 1; i < source.components.Count; i++)
             {
                 Component c = source.components[i];
-                if (c.destroyed) continue;
-                var n = (Component)Activator.CreateInstance(c.GetType(), true);
-                n.gameObjectRef = copy;
+                Component n = copy.AddComponent(c.GetType());
                 if (n is Behaviour b) b.enabledFlag = ((Behaviour)c).enabledFlag;
-                if (n is MonoBehaviour mb) mb.info = ComponentInfo.Get(c.GetType());
-                copy.components.Add(n);
                 map[c] = n;
                 pairs.Add((c, n));
             }

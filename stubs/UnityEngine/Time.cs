@@ -3,9 +3,7 @@ namespace UnityEngine
 {
     public static class Time
     {
-        public const float FrameTime = 1f / 60f;
-
-        public static float deltaTime => Engine.InFixedStep ? fixedDeltaTime : FrameTime;
+        public static float deltaTime => Engine.InFixedStep ? fixedDeltaTime : 1f / 60f;
         public static float fixedDeltaTime => 0.02f;
         public static float time => (float)Engine.GameTime;
     }
