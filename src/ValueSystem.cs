@@ -59,9 +59,9 @@ public class ValueSystem : SingletonMono<ValueSystem>
         {
             exp = value;
             Singleton<PlayerDataSystem>.Instance.SetExp(exp);
-            // Crossing the threshold calls LevelUp, which subtracts the cost through this same
-            // setter. Leftover exp that is still high enough can chain several level-ups from one
-            // assignment.
+            // Crossing the threshold calls LevelUp, which subtracts the cost and, after the new
+            // level's effects, sets the leftover through this same setter. Leftover exp that is still
+            // high enough for the new level chains the next level-up.
             if (exp >= TableStation.Load<ExpTable>().Exp(Level.ToString()))
             {
                 LevelUp();
@@ -211,8 +211,8 @@ public class ValueSystem : SingletonMono<ValueSystem>
         }
 
         // Subtracts the current level's requirement before the increment. For example, 120 exp
-        // against a cost of 100 leaves 20 at the next level.
-        Exp -= TableStation.Load<ExpTable>().Exp(Level.ToString());
+        // against a cost of 100 leaves 20 at the next level. The setter runs at the end.
+        exp -= TableStation.Load<ExpTable>().Exp(Level.ToString());
         long newdogecost = 0;
         Level++;
 
@@ -264,6 +264,8 @@ public class ValueSystem : SingletonMono<ValueSystem>
         #endregion
 
         AnalyticsSystem.LevelUp(Level);
+        // Saves the leftover; enough for the new level's requirement chains the next level-up.
+        Exp = exp;
     }
 
     public void AddEventMoneyOnChange(UnityAction moneyOnChange)

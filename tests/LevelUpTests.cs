@@ -1,3 +1,6 @@
+using System;
+using System.Collections;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -23,6 +26,24 @@ public class LevelUpTests
         Assert.Equal(2, Regex.Matches(parts[1], @"DogeRun\(Clone\) @").Count);
         Assert.Matches(@"DogePlace_4/Doge\(Clone\) @", parts[1]);
         Assert.DoesNotContain("Exception", parts[0] + parts[1]);
+    }
+
+    [Fact]
+    public void AGainWorthSeveralLevelsChargesEachLevelItsOwnNeed()
+    {
+        // Two Doge1_5 give 80: level 1 needs 20, level 2 needs 80, so level 2 keeps 60.
+        int places = 0, footprints = 0;
+        Action<Assembly> count = game =>
+        {
+            places = ((IList)game.GetType("PlaceSystem").GetProperty("TransformsDogePlaces").GetValue(GameRun.Instance(game, "PlaceSystem"))).Count;
+            footprints = (int)game.GetType("FootPrintGroup").GetField("PlaceCount", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameRun.Instance(game, "FootPrintGroup"));
+        };
+        string save = MergeTests.Save(1, 0, "Doge1_5", "Doge1_5", "Doge1_5");
+        string output = GameRun.Run(save, "wait 1", MergeTests.Merge, "wait 3", count, "screen", "quit");
+        Assert.Single(Regex.Matches(output, "LevelUp_Stage1"));
+        Assert.Contains("TextLevel: 2", output);
+        Assert.Equal(60, (long)MergeTests.Stage(save)["Exp"]);
+        Assert.Equal((5, 2), (places, footprints));
     }
 
     [Fact]
