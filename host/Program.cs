@@ -141,6 +141,10 @@ public static class Program
         {
             Console.WriteLine(Path(go) + ": not hit (inactive, or the pointer passes through)");
         }
+        else if (!Seen(ScreenPoint(go)))
+        {
+            Console.WriteLine(Path(go) + ": not hit (off the screen, where no finger reaches)");
+        }
         else return go;
         return null;
     }
@@ -160,7 +164,7 @@ public static class Program
 
     private static PointerEventData Press(GameObject go)
     {
-        Vector2 p = OnScreen(ScreenPoint(go));
+        Vector2 p = ScreenPoint(go);
         Input.mousePosition = p;
         var e = new PointerEventData(null) { position = p, pressPosition = p };
         Send<IPointerDownHandler>(go, h => h.OnPointerDown(e));
@@ -235,15 +239,17 @@ public static class Program
     /// <summary>A finger stays on the screen.</summary>
     private static Vector2 OnScreen(Vector2 p) => new Vector2(Mathf.Clamp(p.x, 0f, Screen.width), Mathf.Clamp(p.y, 0f, Screen.height));
 
+    private static bool Seen(Vector2 p) => p.x >= 0f && p.x <= Screen.width && p.y >= 0f && p.y <= Screen.height;
+
     private static void List(GameObject go, string path)
     {
         if (!go.activeInHierarchy) return;
-        Vector2 s = ScreenPoint(go);
-        if (s.x >= 0f && s.x <= Screen.width && s.y >= 0f && s.y <= Screen.height)
+        if (Seen(ScreenPoint(go)))
         {
             Text text = go.GetComponent<Text>();
             if (text != null && text.enabled && !string.IsNullOrEmpty(text.text)) Console.WriteLine(path + ": " + text.text.Replace("\n", " "));
             if (go.GetComponent<Doge>() != null || go.GetComponent<DogeRun>() != null || go.GetComponent<GUIBase>() != null || go.GetComponent<Rabbit>() != null || go.name == "TransformFinger"
+                || go.GetComponent<SwitchStageObject>() != null || go.name == "GameObjectImageShopTips" || go.name == "GameObjectImageOfflineFullTips"
                 || go.name.StartsWith("Box") && go.transform.parent != null && go.transform.parent.GetComponent<Doge>() != null)
             {
                 Vector3 p = go.transform.position;

@@ -17,7 +17,8 @@ public static class Scenes
         Engine.RegisterScene(2, () => Stage(2));
     }
 
-    /// <summary>AwakeSystem, and what outlives scene loads: the music (a blank clip for each name) and TestMode.</summary>
+    /// <summary>AwakeSystem, and what outlives scene loads: the music (a blank clip for each name) and TestMode,
+    /// ticked as its inspector would be by the fields that TEST_MODE names (IsUseAdMob, IsTest, joined by ',').</summary>
     private static void Start()
     {
         Obj("AwakeSystem", null, typeof(AwakeSystem));
@@ -26,7 +27,10 @@ public static class Scenes
             .Select(n => new MusicSystem.BGMData { Name = n, AudioClip = new AudioClip { name = n.ToString() } }).ToArray());
         Set(music, "ListSound", Enum.GetValues(typeof(SoundName)).Cast<SoundName>()
             .Select(n => new MusicSystem.SoundData { Name = n, AudioClip = new AudioClip { name = n.ToString() } }).ToArray());
-        Add<TestMode>(null);
+        TestMode testMode = Add<TestMode>(null);
+        string[] ticked = (Environment.GetEnvironmentVariable("TEST_MODE") ?? "").Split(',');
+        testMode.IsUseAdMob = ticked.Contains("IsUseAdMob");
+        testMode.IsTest = ticked.Contains("IsTest");
     }
 
     /// <summary>A stage. Creation order is Start order: popups, then the HUD, then the systems, GameSystem last.</summary>

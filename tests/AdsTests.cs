@@ -20,7 +20,7 @@ public class AdsTests
         }
     };
 
-    internal static readonly Action<Assembly> UseAdMob = game => game.GetType("TestMode").GetField("IsUseAdMob").SetValue(GameRun.Instance(game, "TestMode"), true);
+    internal static readonly Action<Assembly> UseAdMob = _ => Environment.SetEnvironmentVariable("TEST_MODE", "IsUseAdMob");
 
     private static string Save()
     {
@@ -44,7 +44,7 @@ public class AdsTests
     [Fact]
     public void AdMobInterstitialWaitsThirtySecondsAndAgainAfterClosing()
     {
-        string output = GameRun.Run(Save(), null, UseAdMob, "wait 1", Call(0, "ShowAdMobInterstitialAd"), "wait 0.5",
+        string output = GameRun.Run(Save(), UseAdMob, "wait 1", Call(0, "ShowAdMobInterstitialAd"), "wait 0.5",
             Call(31, "ShowAdMobInterstitialAd"), "wait 0.5", Call(0, "ShowAdMobInterstitialAd"), "wait 0.5", "quit");
         string[] calls = output.Split("call ");
         Assert.DoesNotContain("Google Mobile Ads: show InterstitialAd", calls[1] + calls[3]);
@@ -58,7 +58,7 @@ public class AdsTests
         string save = Save();
         File.WriteAllText(Path.Combine(save, "PlayerPrefs.json"), "{\"Ints\":{\"IsNoVideoAd\":1}}");
         string[] all = { "ShowAdMobInterstitialAd", "ShowVideoAds", "ShowInterstitialAd" };
-        string output = GameRun.Run(save, null, UseAdMob, "wait 1", Call(0, all), "wait 0.5", Call(31, all), "wait 0.5", "quit");
+        string output = GameRun.Run(save, UseAdMob, "wait 1", Call(0, all), "wait 0.5", Call(31, all), "wait 0.5", "quit");
         Assert.Contains("call ShowInterstitialAd", output);
         Assert.DoesNotContain("show InterstitialAd", output);
         Assert.DoesNotContain("Not Available", output);

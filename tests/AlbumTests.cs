@@ -26,8 +26,9 @@ public class AlbumTests
     {
         var dots = new List<int>();
         Action<Assembly> dot = game => dots.Add(RedDot(game));
+        // The swipe goes left from Corgi toward the page's first slot, which the page carries along.
         string output = GameRun.Run(Save(), "wait 1", "tap GameObjectButtonAlbum", "wait 1", "screen", dot,
-            "drag AlbumGroupElement1 ScrollRectAlbum", "wait 1", "screen", dot, "quit");
+            "drag AlbumGroupElement0 AlbumGroupElement0/ImagesDoge_0", "wait 1", "screen", dot, "quit");
         Assert.Equal(new[] { 0, 1 }, dots);
         int swipe = output.IndexOf("drag CanvasAlbum");
         string page0 = output.Substring(0, swipe), page1 = output.Substring(swipe);

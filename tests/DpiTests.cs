@@ -16,7 +16,7 @@ public class DpiTests
     private static string Run(int height)
     {
         string save = GameRun.NewSave("s12_OpenShop", 5, 5000, "Doge1_5", "Doge1_5");
-        string output = GameRun.Run(save, stubs => stubs.GetType("UnityEngine.Screen").GetProperty("height").SetValue(null, height),
+        string output = GameRun.Run(save, _ => Environment.SetEnvironmentVariable("SCREEN_HEIGHT", height.ToString()),
             "wait 1", "drag DogePlace_0/Doge(Clone) FootPrintGroup", "screen", Layout, "quit");
         Assert.DoesNotContain("Exception", output);
         return output;

@@ -99,11 +99,16 @@ public static class GameRun
     }
 
     /// <summary>
-    /// Runs the commands (strings, or Action calls into the game); before, when given, gets the
-    /// run's stand-in assembly first (a test's own calls, such as a store receipt).
+    /// Runs the commands (strings, or Action calls into the game) on the default device; before, when
+    /// given, gets the run's stand-in assembly first (a test's own calls, such as a store receipt,
+    /// or the device's environment variables).
     /// </summary>
     public static string Run(string save, Action<Assembly> before, params object[] commands)
     {
+        foreach (string device in new[] { "SYSTEM_LANGUAGE", "SCREEN_WIDTH", "SCREEN_HEIGHT", "TEST_MODE" })
+        {
+            Environment.SetEnvironmentVariable(device, null);
+        }
         var context = new GameContext();
         Assembly host = context.LoadFromAssemblyName(new AssemblyName("Host"));
         before?.Invoke(context.LoadFromAssemblyName(new AssemblyName("Stubs")));

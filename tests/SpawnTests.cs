@@ -36,8 +36,8 @@ public class SpawnTests
             Enumerable.Repeat(cycle, 160).SelectMany(c => c).Append("screen").Append("quit").ToArray());
         int taps = Regex.Matches(output, "^tap Rabbit$", RegexOptions.Multiline).Count;
         Assert.Equal(0, Boxes(output));
-        Assert.Matches(@"(?<!tap Rabbit\n)(tap Rabbit\n){5}Rabbit: not hit", output);
-        Assert.DoesNotMatch(@"(tap Rabbit\n){6}", output);
+        Assert.Matches(@"(?<!tap Rabbit\n)(Audio: sound AddMoney\ntap Rabbit\n){5}Rabbit: not hit", output);
+        Assert.DoesNotMatch(@"(Audio: sound AddMoney\ntap Rabbit\n){6}", output);
         Assert.Equal(0, taps % 5);
         // Level 1: each tap pays 2^1 times 1 to 4.
         Assert.InRange(GameRun.Last(output, @"TextMoney: ([\d,]+)") - 1000, 2 * taps, 8 * taps);

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using Xunit;
 
 public class SpeedUpTests
@@ -31,8 +30,7 @@ public class SpeedUpTests
     [Fact]
     public void WithTestModeAdMobTheGoogleVideoGivesTheBoost()
     {
-        // Scene 0's TestMode gets IsUseAdMob before the stage (and its AdsSystem) starts.
-        string output = GameRun.Run(Save(), new object[] { AdsTests.UseAdMob }.Concat(Boost).ToArray());
+        string output = GameRun.Run(Save(), AdsTests.UseAdMob, Boost);
         Assert.Contains("Google Mobile Ads: show RewardBasedVideoAd", output);
         Assert.DoesNotContain("Heyzap: show", output);
         Assert.Contains("TextSpeedUpTime: 02:29", output);

@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using System.Text.Json.Nodes;
 using Xunit;
 
@@ -30,15 +29,9 @@ public class StageTests
     {
         string save = GameRun.NewSave("Finish_All", 20, 5000, "Doge1_13", "Doge1_13");
         GameRun.EditStages(save, stages => stages.Add(new JsonObject { ["LeaveStageTime"] = DateTime.Now.AddMinutes(-239.75) }));
-        Action<Assembly> tip = game =>
-        {
-            object ui = GameRun.Instance(game, "UISystem");
-            object go = ui.GetType().GetField("GameObjectImageOfflineFullTips", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ui);
-            Console.WriteLine("tip shown: " + go.GetType().GetProperty("activeSelf").GetValue(go));
-        };
-        string output = GameRun.Run(save, "wait 1", tip, "wait 20", tip, "quit");
-        Assert.Contains("tip shown: False", output.Split("waited 20")[0]);
-        Assert.Contains("tip shown: True", output.Split("waited 20")[1]);
+        string output = GameRun.Run(save, "wait 1", "screen", "wait 20", "screen", "quit");
+        Assert.DoesNotContain("GameObjectImageOfflineFullTips @", output.Split("waited 20")[0]);
+        Assert.Contains("UISystem/GameObjectImageOfflineFullTips @", output.Split("waited 20")[1]);
         Assert.DoesNotContain("Exception", output);
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using Xunit;
 
 public class StartTests
@@ -14,5 +15,13 @@ public class StartTests
 
         string second = GameRun.Run(save, "wait 1", "screen", "quit");
         Assert.DoesNotContain("New Game", second);
+    }
+
+    [Fact]
+    public void AJapaneseDeviceNamesThePetsInJapanese()
+    {
+        string output = GameRun.Run(MergeTests.Save(1, 0, "Doge1_2", "Doge1_2", "Doge1_2"), _ => Environment.SetEnvironmentVariable("SYSTEM_LANGUAGE", "Japanese"),
+            "wait 1", MergeTests.Merge, "wait 2", "screen", "quit");
+        Assert.Contains("TipsNewDoge/TextName: コーギー", output);
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Application (Unity engine): a player build on Android; data folder from PERSISTENT_DATA_PATH.
+// Stand-in for UnityEngine.Application (Unity engine): a player build on Android; the device's language from SYSTEM_LANGUAGE, data folder from PERSISTENT_DATA_PATH.
 using System;
 using System.IO;
 
@@ -10,7 +10,8 @@ namespace UnityEngine
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static string version => "1.0";
         public static string identifier => "com.mergepets.game";
-        public static SystemLanguage systemLanguage => SystemLanguage.English;
+        /// <summary>Env SYSTEM_LANGUAGE (a SystemLanguage name) if set, else English.</summary>
+        public static SystemLanguage systemLanguage => Enum.TryParse(Environment.GetEnvironmentVariable("SYSTEM_LANGUAGE"), out SystemLanguage language) ? language : SystemLanguage.English;
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
         public static int targetFrameRate { get; set; }
 
