@@ -124,7 +124,7 @@ public static class Program
     }
 
     /// <summary>The object the pointer hits: NAME or its first descendant with a handler (events go up from there);
-    /// null (and a line said) if there is no handler or the pointer passes through.</summary>
+    /// null (and a line said) if there is no handler, the pointer passes through or the object is off the screen.</summary>
     private static GameObject Hit(string name)
     {
         GameObject named = Find(name);
