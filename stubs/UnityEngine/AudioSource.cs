@@ -5,15 +5,13 @@ namespace UnityEngine
 {
     public sealed class AudioSource : Behaviour
     {
-        private AudioClip playing;
-
         /// <summary>As in Unity, a new clip stops the one playing.</summary>
         public AudioClip clip
         {
-            get => playing;
+            get;
             set
             {
-                playing = value;
+                field = value;
                 isPlaying = false;
             }
         }
