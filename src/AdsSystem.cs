@@ -128,8 +128,9 @@ public class AdsSystem : SingletonMono<AdsSystem> {
 
     private void LoadInterstitialAd() {
         string adUnitId = SingletonMono<TestMode>.Instance.IsTest ? InterstitialAdTestId : InterstitialAdId;
-        // A new InterstitialAd object is created for every load and replaces the old one, so the
-        // removal before the add only affects this fresh instance.
+        // A new InterstitialAd object is created for every load and replaces the old one, which is
+        // destroyed first, so the removal before the add only affects this fresh instance.
+        if (InterstitialAdGoogle != null) InterstitialAdGoogle.Destroy();
         InterstitialAdGoogle = new InterstitialAd(adUnitId);
 
         InterstitialAdGoogle.OnAdClosed -= HandleInterstitialAdClosed;
@@ -167,7 +168,7 @@ public class AdsSystem : SingletonMono<AdsSystem> {
 
     /// <summary>
     /// Waits up to about 5 seconds of frame time for the ad to load, with the loading overlay
-    /// shown; on timeout nothing is shown and the caller is not told.
+    /// shown; on timeout nothing is shown and the caller is not told, and a new load is requested.
     /// </summary>
     private IEnumerator RunAdMobInterstitialAd() {
         float checkTimer = 0f;
@@ -176,6 +177,7 @@ public class AdsSystem : SingletonMono<AdsSystem> {
         while (!InterstitialAdGoogle.IsLoaded()) {
             if (checkTimer >= 5f) {
                 HideLoading();
+                LoadInterstitialAd();
                 yield break;
             }
             yield return null;
@@ -242,8 +244,9 @@ public class AdsSystem : SingletonMono<AdsSystem> {
     }
 
     /// <summary>
-    /// Same 5-second wait as the interstitial path; on timeout the caller's OnAdFailedToLoad is not
-    /// called, so the UI must cope with nothing happening.
+    /// Same 5-second wait and new load on timeout as the interstitial path; the caller's
+    /// OnAdFailedToLoad is called only if that new load fails, so the UI must cope with nothing
+    /// happening.
     /// </summary>
     private IEnumerator RunAdMobRewardBasedVideo() {
         float checkTimer = 0f;
@@ -254,6 +257,7 @@ public class AdsSystem : SingletonMono<AdsSystem> {
             if (checkTimer >= 5f) {
                 Debug.Log("Loading Fail:" + Time.time);
                 HideLoading();
+                LoadRewardBasedVideo();
                 yield break;
             }
             yield return null;

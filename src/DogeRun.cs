@@ -23,7 +23,7 @@ public class DogeRun : MonoBehaviour, IUpdateMono, ISpeedObserver
     public float Speed = 4;
     private const float PayTime = 1f;
     private const float Radius = 4.6f;
-    private const float MULTIPLE_Bonus = 1.1f;
+    private const double MULTIPLE_Bonus = 1.1;
     private readonly Vector3 LineUpTarget = new Vector3(4.6f, 3.2f);
     private readonly Vector3 LineDownTarget = new Vector3(-4.6f, -2.7f);
     private readonly Vector3 CenterUp = new Vector3(0, 3.2f);

@@ -37,8 +37,8 @@ public class GameSystem : SingletonMono<GameSystem>, IUpdateMono, ISpeedSubject 
     private NetworkReachability networkStatus;
     
     
-    private const float
-        MULTIPLE_Bonus = 1.1f;
+    private const double
+        MULTIPLE_Bonus = 1.1;
     
     //離線
     public const int
@@ -102,6 +102,8 @@ public class GameSystem : SingletonMono<GameSystem>, IUpdateMono, ISpeedSubject 
         SingletonMono<CloneSystem>.Instance.Initialize();
         MathOffline();
         OfflineBox();
+        // The time away is paid; the resume message that a starting game also gets finds none.
+        Singleton<PlayerDataSystem>.Instance.SetLeaveStageTime(UnbiasedTime.Instance.Now());
         StartCoroutine(CheckSpeedUp());
         StartCoroutine(CheckOtherStageOfflineFull());        
         networkStatus = Application.internetReachability;
@@ -291,7 +293,7 @@ public class GameSystem : SingletonMono<GameSystem>, IUpdateMono, ISpeedSubject 
         }
         // Boost doubles the rate, then the footprint bonus multiplies by 1.1; both round, e.g. 100
         // becomes 200 then 220.
-        if (IsSpeedUp) total = (long)Math.Round(total * 2f, 2);
+        if (IsSpeedUp) total = (long)Math.Round(total * 2d, 2);
         if(SingletonMono<FootPrintGroup>.Instance.IsAdd10Per())  total = (long)Math.Round(total * MULTIPLE_Bonus, 2);
         return total;
     }
@@ -304,7 +306,8 @@ public class GameSystem : SingletonMono<GameSystem>, IUpdateMono, ISpeedSubject 
         Debug.Log("Game Quit");
     }
     /// <summary>
-    /// Resuming runs offline reward and boxes again using the leave time saved on pause.
+    /// Resuming runs offline reward and boxes again using the leave time saved on pause, then
+    /// marks that time away as paid.
     /// </summary>
     void OnApplicationPause(bool pause) {
         if (pause) {
@@ -313,6 +316,7 @@ public class GameSystem : SingletonMono<GameSystem>, IUpdateMono, ISpeedSubject 
         }else{
             MathOffline();
             OfflineBox();
+            if (PlayerPrefsSystem.IsLoaded) Singleton<PlayerDataSystem>.Instance.SetLeaveStageTime(UnbiasedTime.Instance.Now());
         }
     }
 

@@ -157,19 +157,21 @@ public class MusicSystem : SingletonMono<MusicSystem>
         //Get BGMData
         if (audioClip != null)
         {
+            // Fades back to the volume set before, muted or not; a track asked for meanwhile keeps playing.
+            float volume = BGM.volume;
             BGM.DOFade(0, fadeTotalTime / 2).OnComplete(() =>
             {
                 //Play BGM
-                if (BGM.clip != audioClip)
+                if (BGM.clip != audioClip && BGMNameNow == bgm)
                 {
                     BGM.clip = audioClip;
 
                     if (!BGM.mute)
                     {
                         BGM.Play();
-                        BGM.DOFade(1, fadeTotalTime / 2);
                     }
                 }
+                BGM.DOFade(volume, fadeTotalTime / 2);
             });
         }
     }

@@ -35,7 +35,8 @@ public class PlayerDataSystem : Singleton<PlayerDataSystem>
     }
 
     /// <summary>
-    /// A missing file starts fresh data. Any other exception is only logged.
+    /// A missing file starts fresh data, and so does a file that can't be read as a save, after the
+    /// error is logged.
     /// </summary>
     public void Load()
     {
@@ -51,6 +52,7 @@ public class PlayerDataSystem : Singleton<PlayerDataSystem>
             var json = System.Text.Encoding.UTF8.GetString(byteFile);
             PlayerData = JsonConvert.DeserializeObject<PlayerData>(json);
             Debug.Log(json);
+            if (PlayerData == null) NewData();
         }
         catch (FileNotFoundException e)
         {
@@ -60,6 +62,7 @@ public class PlayerDataSystem : Singleton<PlayerDataSystem>
         catch (Exception e)
         {
             Debug.Log(e);
+            NewData();
         }
     }
 

@@ -19,6 +19,7 @@ public class TipsNewDoge : GUIBase
     [SerializeField]
     private RectTransform RectTransformDogeAnchor;
     private GameObject CloneDoge = null;
+    private Coroutine CoroutinePlayFuse = null;
 
     [SerializeField]
     private Transform TransformBone;
@@ -92,7 +93,9 @@ public class TipsNewDoge : GUIBase
         }
         TransformBone.localScale = Vector3.zero;
 
-        StartCoroutine(PlayFuse(id));
+        // A merge animation cut short by Escape stops here, so it spawns no creature of its own.
+        if (CoroutinePlayFuse != null) StopCoroutine(CoroutinePlayFuse);
+        CoroutinePlayFuse = StartCoroutine(PlayFuse(id));
         IsOpen = true;
     }
     private IEnumerator PlayFuse(string id)

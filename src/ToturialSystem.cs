@@ -95,6 +95,8 @@ public class ToturialSystem : MonoBehaviour {
 
 		Singleton<PlayerDataSystem>.Instance.FinishStep(step);
 
+		// A finger still waiting on ShowTutorial's delay is not shown for the finished step.
+		CancelInvoke("ShowFinger");
 		HideFinger();
 		Debug.Log(string.Format("FinishStep({0}) => {1}", step, Singleton<PlayerDataSystem>.Instance.CurrStep));
 

@@ -98,7 +98,9 @@ public class ValueSystem : SingletonMono<ValueSystem>
             // Listeners such as the buy button check run after the new value is saved.
             UnityEventMoneyOnChange.Invoke();
 
-            // A drop or equal value is shown at once, and only a gain animates over 0.5 seconds.
+            // A drop or equal value is shown at once, and only a gain animates over 0.5 seconds,
+            // from where a gain still counting up has got to.
+            TextMoney.DOKill();
             if (ShowMoney >= money)
             {
                 ShowMoney = money;
@@ -106,7 +108,7 @@ public class ValueSystem : SingletonMono<ValueSystem>
             else
             {
                 //tweening
-                DOTween.To(() => ShowMoney, x => ShowMoney = x, money, 0.5f);
+                DOTween.To(() => ShowMoney, x => ShowMoney = x, money, 0.5f).SetTarget(TextMoney);
             }
         }
     }

@@ -53,6 +53,19 @@ public class AdsTests
     }
 
     [Fact]
+    public void AdMobAdsThatFailedToLoadOfflineAreLoadedAgainWhenAShowTimesOut()
+    {
+        Action<Assembly> online = _ => Environment.SetEnvironmentVariable("INTERNET_REACHABILITY", null);
+        string output = GameRun.Run(SpeedUpTests.Save(), game => { UseAdMob(game); Environment.SetEnvironmentVariable("INTERNET_REACHABILITY", "NotReachable"); },
+            "wait 1", "drag DogePlace_1/Doge(Clone) FootPrintGroup", online, SpeedUpTests.Tap, Call(0, "ShowAdMobInterstitialAd"), "wait 6",
+            SpeedUpTests.Tap, Call(0, "ShowAdMobInterstitialAd"), "wait 1", "quit");
+        string[] shows = output.Split("waited 6 s");
+        Assert.DoesNotContain("Google Mobile Ads: show", shows[0]);
+        Assert.Contains("Google Mobile Ads: show RewardBasedVideoAd", shows[1]);
+        Assert.Contains("Google Mobile Ads: show InterstitialAd", shows[1]);
+    }
+
+    [Fact]
     public void NoAdsFlagStopsAllThree()
     {
         string save = Save();

@@ -105,7 +105,7 @@ public static class GameRun
     /// </summary>
     public static string Run(string save, Action<Assembly> before, params object[] commands)
     {
-        foreach (string device in new[] { "SYSTEM_LANGUAGE", "SCREEN_WIDTH", "SCREEN_HEIGHT", "TEST_MODE" })
+        foreach (string device in new[] { "SYSTEM_LANGUAGE", "SCREEN_WIDTH", "SCREEN_HEIGHT", "TEST_MODE", "INTERNET_REACHABILITY" })
         {
             Environment.SetEnvironmentVariable(device, null);
         }

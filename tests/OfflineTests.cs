@@ -65,6 +65,18 @@ public class OfflineTests
     }
 
     [Fact]
+    public void AbsenceOnStartIsPaidOnceThoughTheStartingGameIsAlsoResumed()
+    {
+        string output = GameRun.Run(RunnerSave(70 / 60.0), "wait 1", "screen", "tap TipsOffline/GameObjectButtonYes", "wait 1",
+            "pause", "wait 240", "resume", "wait 1", "screen", "quit");
+        string[] screens = output.Split("tap CanvasPopup/TipsOffline");
+        Assert.Contains("TipsOffline/TextTime: 01:10", screens[0]);
+        // One box each 31 minutes away.
+        Assert.Equal(2, Regex.Matches(screens[0], @"BoxBlue\(Clone\) @").Count);
+        Assert.Contains("TipsOffline/TextTime: 00:04", screens[1]);
+    }
+
+    [Fact]
     public void ProfitBoostRaisesCapOnlyWithReceipt()
     {
         string[] commands = { "wait 1", "pause", "wait 36000", "resume", "wait 1", "screen", "quit" };

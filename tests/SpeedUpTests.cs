@@ -3,12 +3,12 @@ using Xunit;
 
 public class SpeedUpTests
 {
-    private const string Tap = "tap SpeedUpGroup/GameObjectButtonSpeedUp";
+    internal const string Tap = "tap SpeedUpGroup/GameObjectButtonSpeedUp";
 
     /// <summary>Best pet 4 shows the button; a Doge1_1 races on level 1's one footprint (11/s with the full track's bonus).</summary>
     private static readonly object[] Boost = { "wait 1", "drag DogePlace_1/Doge(Clone) FootPrintGroup", "wait 1", "screen", Tap, "wait 0.5", "screen", "quit" };
 
-    private static string Save(int boostMinutes = 0)
+    internal static string Save(int boostMinutes = 0)
     {
         string save = MergeTests.Save(1, 0, "Doge1_4", "Doge1_4", "Doge1_1");
         GameRun.EditStages(save, stages => stages[0]["SpeedUpEndTime"] = DateTime.Now.AddMinutes(boostMinutes));

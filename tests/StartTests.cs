@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Xunit;
 
 public class StartTests
@@ -15,6 +16,11 @@ public class StartTests
 
         string second = GameRun.Run(save, "wait 1", "screen", "quit");
         Assert.DoesNotContain("New Game", second);
+
+        File.WriteAllText(Path.Combine(save, "GameSave.dat"), "{\"StageDatas\":[");
+        string corrupt = GameRun.Run(save, "wait 2", "screen", "quit");
+        Assert.Contains("New Game", corrupt);
+        Assert.Equal(2000, GameRun.Last(corrupt, @"TextMoney: ([\d,]+)"));
     }
 
     [Fact]

@@ -5,7 +5,7 @@ namespace DG.Tweening
 {
     public class Tween
     {
-        internal readonly object target;
+        internal object target;
         internal bool active = true;
         private readonly float duration;
         private readonly Func<Action<float>> start;     // reads the start value, returns the setter for a progress
@@ -27,6 +27,8 @@ namespace DG.Tweening
         public Tween SetEase(UnityEngine.AnimationCurve curve) { ease = curve; return this; }
 
         public Tween SetDelay(float seconds) { delay = seconds; return this; }
+
+        public Tween SetTarget(object target) { this.target = target; return this; }
 
         internal void Step(float dt)
         {

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Application (Unity engine): a player build on Android; the device's language from SYSTEM_LANGUAGE, data folder from PERSISTENT_DATA_PATH.
+// Stand-in for UnityEngine.Application (Unity engine): a player build on Android; the device's language from SYSTEM_LANGUAGE, network from INTERNET_REACHABILITY, data folder from PERSISTENT_DATA_PATH.
 using System;
 using System.IO;
 
@@ -12,7 +12,8 @@ namespace UnityEngine
         public static string identifier => "com.mergepets.game";
         /// <summary>Env SYSTEM_LANGUAGE (a SystemLanguage name) if set, else English.</summary>
         public static SystemLanguage systemLanguage => Enum.TryParse(Environment.GetEnvironmentVariable("SYSTEM_LANGUAGE"), out SystemLanguage language) ? language : SystemLanguage.English;
-        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
+        /// <summary>Env INTERNET_REACHABILITY (a NetworkReachability name) if set, else ReachableViaLocalAreaNetwork.</summary>
+        public static NetworkReachability internetReachability => Enum.TryParse(Environment.GetEnvironmentVariable("INTERNET_REACHABILITY"), out NetworkReachability reachability) ? reachability : NetworkReachability.ReachableViaLocalAreaNetwork;
         public static int targetFrameRate { get; set; }
 
         /// <summary>Env PERSISTENT_DATA_PATH if set, else LocalApplicationData/MergePets; created when missing.</summary>

@@ -104,6 +104,8 @@ namespace UnityEngine
                 if (mb.started || !mb.onEnabled) continue;
                 mb.started = true;
                 if (mb.info.Start != null && Call(mb, mb.info.Start) is IEnumerator routine) StartCoroutine(mb, routine);
+                // As in Unity, a starting script also gets OnApplicationPause(false).
+                CallBool(mb, mb.info.OnApplicationPause, false);
             }
             SendAll(i => i.Update);
             ResumeCoroutines(1);
@@ -454,6 +456,12 @@ namespace UnityEngine
             Func<MonoBehaviour, object> call = owner.info.Method(methodName);
             if (call == null) Debug.LogError("Trying to Invoke method: " + owner.GetType().Name + "." + methodName + " couldn't be called.");
             else invokes.Add((owner, call, GameTime + time));
+        }
+
+        internal static void CancelInvoke(MonoBehaviour owner, string methodName)
+        {
+            Func<MonoBehaviour, object> call = owner.info.Method(methodName);
+            invokes.RemoveAll(inv => inv.owner == owner && inv.call == call);
         }
     }
 }

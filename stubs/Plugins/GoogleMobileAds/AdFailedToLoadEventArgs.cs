@@ -1,4 +1,4 @@
-// Stand-in for GoogleMobileAds.Api.AdFailedToLoadEventArgs (Google Mobile Ads): never raised here, as loads succeed.
+// Stand-in for GoogleMobileAds.Api.AdFailedToLoadEventArgs (Google Mobile Ads): raised when a load finds no network.
 using System;
 
 namespace GoogleMobileAds.Api

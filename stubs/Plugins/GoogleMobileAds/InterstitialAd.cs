@@ -1,4 +1,5 @@
-// Stand-in for GoogleMobileAds.Api.InterstitialAd (Google Mobile Ads): loaded once LoadAd is called; Show closes at once.
+// Stand-in for GoogleMobileAds.Api.InterstitialAd (Google Mobile Ads): loaded once LoadAd is called with a network; Show
+// closes at once.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -15,7 +16,7 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
-            Loaded = true;
+            Loaded = UnityEngine.Application.internetReachability != UnityEngine.NetworkReachability.NotReachable;
         }
 
         public bool IsLoaded()
@@ -28,6 +29,11 @@ namespace GoogleMobileAds.Api
             Loaded = false;
             UnityEngine.Debug.Log("Google Mobile Ads: show InterstitialAd");
             OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void Destroy()
+        {
+            Loaded = false;
         }
     }
 }

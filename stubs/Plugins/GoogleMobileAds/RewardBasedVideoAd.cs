@@ -1,5 +1,6 @@
 // Stand-in for GoogleMobileAds.Api.RewardBasedVideoAd (Google Mobile Ads): the shared rewarded video, loaded once
-// LoadAd is called; Show uses it up and reports a whole view (opening, started, rewarded, closed).
+// LoadAd is called with a network (else the load fails); Show uses it up and reports a whole view (opening, started,
+// rewarded, closed).
 using System;
 
 namespace GoogleMobileAds.Api
@@ -20,6 +21,11 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
+            if (UnityEngine.Application.internetReachability == UnityEngine.NetworkReachability.NotReachable)
+            {
+                OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs());
+                return;
+            }
             Loaded = true;
             OnAdLoaded?.Invoke(this, EventArgs.Empty);
         }
