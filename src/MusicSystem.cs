@@ -157,7 +157,8 @@ public class MusicSystem : SingletonMono<MusicSystem>
         //Get BGMData
         if (audioClip != null)
         {
-            // Fades back to the volume set before, muted or not; a track asked for meanwhile keeps playing.
+            // Fades back to the volume set before, muted or not; a track asked for meanwhile keeps
+            // playing.
             float volume = BGM.volume;
             BGM.DOFade(0, fadeTotalTime / 2).OnComplete(() =>
             {
