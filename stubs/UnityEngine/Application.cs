@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Application (Unity engine): a player build on Android; the device's language from SYSTEM_LANGUAGE, network from INTERNET_REACHABILITY, data folder from PERSISTENT_DATA_PATH.
+// Stand-in for UnityEngine.Application (Unity engine): a player build on Android; the device's language from
+// SYSTEM_LANGUAGE, network from INTERNET_REACHABILITY, data folder from PERSISTENT_DATA_PATH.
 using System;
 using System.IO;
 
