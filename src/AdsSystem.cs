@@ -205,7 +205,7 @@ public class AdsSystem : SingletonMono<AdsSystem> {
         RewardBasedVideoAdGoogle.LoadAd(CreateAdRequest(), adUnitId);
     }
 
-    public void CleanAdMobRewardBasedVideoCallBck() {
+    public void CleanAdMobRewardBasedVideoCallBack() {
         if (AdsCallBackClassOld != null) {
             RewardBasedVideoAdGoogle.OnAdLoaded -= AdsCallBackClassOld.HandleRewardBasedVideoLoaded;
             RewardBasedVideoAdGoogle.OnAdFailedToLoad -= AdsCallBackClassOld.HandleRewardBasedVideoFailedToLoad;
@@ -226,7 +226,7 @@ public class AdsSystem : SingletonMono<AdsSystem> {
 
         // The previous caller's handlers must be removed first; otherwise a reward event would
         // also pay out through a stale callback.
-        CleanAdMobRewardBasedVideoCallBck();
+        CleanAdMobRewardBasedVideoCallBack();
 
         if (adsCallBackClass != null) {
             RewardBasedVideoAdGoogle.OnAdLoaded += adsCallBackClass.HandleRewardBasedVideoLoaded;

@@ -40,7 +40,7 @@ public class CloneSystem : SingletonMono<CloneSystem>, IUpdateMono {
         PLACE_IDX_0 = 0;
     
     void Start() {
-        SingletonMono<UpdateSystem>.Instance.AddUpadteMono(this);
+        SingletonMono<UpdateSystem>.Instance.AddUpdateMono(this);
         // First roll happens 15 to 25 seconds after Start, the same window used for every later
         // roll.
         CloneTargetTime = UnityEngine.Random.Range(15f, 25f);

@@ -177,14 +177,14 @@ public class Doge : MonoBehaviour, IPointerDownHandler, IDragHandler, IPointerUp
         }
 
 		// Z mirrors -y so pets lower on screen sort in front, e.g. y = 2 gives z = -2.
-		var shartePos = TransformThis.position;
-		shartePos.z   = -shartePos.y;
-		TransformThis.position = shartePos;
+		var sortPos = TransformThis.position;
+		sortPos.z   = -sortPos.y;
+		TransformThis.position = sortPos;
 
 		this.ID 			= dogePlaceState.ID;
 		var keyArmature 	= TableStation.Load<DogeTable>().Name(ID);
-		var prefabObjectDoggen	= ResourceStation.Load(eSourceDirectory.Doge, keyArmature, TransformThis);
-		TransformDogeAnimate    = prefabObjectDoggen.transform;
+		var prefabObjectDoge	= ResourceStation.Load(eSourceDirectory.Doge, keyArmature, TransformThis);
+		TransformDogeAnimate    = prefabObjectDoge.transform;
 
 		TransformDogeAnimate.localPosition = DogeAnimateLocalPos;
 
@@ -220,7 +220,7 @@ public class Doge : MonoBehaviour, IPointerDownHandler, IDragHandler, IPointerUp
 
 		CheckNewDogeAdd();
 
-		Singleton<PlayerDataSystem>.Instance.SetMaxdDogeID(this.ID);
+		Singleton<PlayerDataSystem>.Instance.SetMaxDogeID(this.ID);
 
 
 		GameSystem.Tutorial.CheckCloneDogeTutorial(this.IsBoxing, FINGER_NORMAL_POS);
@@ -245,7 +245,7 @@ public class Doge : MonoBehaviour, IPointerDownHandler, IDragHandler, IPointerUp
 		if(SingletonMono<UISystem>.Instance.HavePopupOrTipsShow())
 		{
 			AnimationMoveBack();
-			SingletonMono<PlaceSystem>.Instance.CancleSameIDPlace();
+			SingletonMono<PlaceSystem>.Instance.CancelSameIDPlace();
 			SingletonMono<UISystem>.Instance.HideRemoveDoge();
 			return;
 		}
@@ -344,7 +344,7 @@ public class Doge : MonoBehaviour, IPointerDownHandler, IDragHandler, IPointerUp
 		if(SingletonMono<UISystem>.Instance.HavePopupOrTipsShow())
 		{
 			AnimationMoveBack();
-			SingletonMono<PlaceSystem>.Instance.CancleSameIDPlace();
+			SingletonMono<PlaceSystem>.Instance.CancelSameIDPlace();
 			SingletonMono<UISystem>.Instance.HideRemoveDoge();
 			return;
 		}
@@ -404,7 +404,7 @@ public class Doge : MonoBehaviour, IPointerDownHandler, IDragHandler, IPointerUp
 		if(SingletonMono<UISystem>.Instance.HavePopupOrTipsShow())
 		{
 			AnimationMoveBack();
-			SingletonMono<PlaceSystem>.Instance.CancleSameIDPlace();
+			SingletonMono<PlaceSystem>.Instance.CancelSameIDPlace();
 			SingletonMono<UISystem>.Instance.HideRemoveDoge();
 			return;
 		}
@@ -450,7 +450,7 @@ public class Doge : MonoBehaviour, IPointerDownHandler, IDragHandler, IPointerUp
 				SingletonMono<UISystem>.Instance.HideRemoveDoge();
 			}
             SingletonMono<FootPrintGroup>.Instance.StopFlash();
-			SingletonMono<PlaceSystem>.Instance.CancleSameIDPlace();
+			SingletonMono<PlaceSystem>.Instance.CancelSameIDPlace();
 		}
 	}
 	//---------OTHER
@@ -524,7 +524,7 @@ public class Doge : MonoBehaviour, IPointerDownHandler, IDragHandler, IPointerUp
 			return false;
         }
 
-		SingletonMono<PlaceSystem>.Instance.CancleSameIDPlace();
+		SingletonMono<PlaceSystem>.Instance.CancelSameIDPlace();
 		RemoveDoge();
 		return  true;
     }
@@ -576,16 +576,16 @@ public class Doge : MonoBehaviour, IPointerDownHandler, IDragHandler, IPointerUp
 		var index 		= placeList.IndexOf(TransformThis.parent);
 		for (int i = 0; i < placeList.Count; i++)
 		{
-			var placeExchage = placeList[i];
-			if(placeExchage == TransformThis.parent)
+			var placeExchange = placeList[i];
+			if(placeExchange == TransformThis.parent)
 			{
 				continue;
 			}
-			if(IsEnter(placeExchage.position))
+			if(IsEnter(placeExchange.position))
 			{
 				// A slot with more than one child already holds a pet, so the drop becomes a merge
 				// or swap; otherwise the pet moves into it.
-				if(placeExchage.childCount > 1)
+				if(placeExchange.childCount > 1)
 				{
 					FuseDoge(i, index);
 				}
@@ -609,18 +609,18 @@ public class Doge : MonoBehaviour, IPointerDownHandler, IDragHandler, IPointerUp
 	/// Square hit test with half-size RectRange scaled by the board's scale; e.g. RectRange 1 at
 	/// scale 0.8 accepts 0.8 either way of the slot centre lifted by 0.8.
 	/// </summary>
-	private bool IsEnter(Vector2 plecePos)
+	private bool IsEnter(Vector2 placePos)
 	{
 		var doge_root_x		= this.TransformDogeAnimate.position.x;
 		var doge_root_y		= this.TransformDogeAnimate.position.y + 0.75f;
 
-		var lastSacle 		= SingletonMono<PlaceSystem>.Instance.RectRange * this.TransformThis.parent.parent.localScale.x;
+		var lastScale 		= SingletonMono<PlaceSystem>.Instance.RectRange * this.TransformThis.parent.parent.localScale.x;
 
-		var place_root_x	= plecePos.x;
-		var place_root_y	= plecePos.y + 1.00f * this.TransformThis.parent.parent.localScale.x;
+		var place_root_x	= placePos.x;
+		var place_root_y	= placePos.y + 1.00f * this.TransformThis.parent.parent.localScale.x;
 
-		return		doge_root_x <= place_root_x + lastSacle && doge_root_x >= place_root_x - lastSacle
-				&& 	doge_root_y <= place_root_y + lastSacle && doge_root_y >= place_root_y - lastSacle;
+		return		doge_root_x <= place_root_x + lastScale && doge_root_x >= place_root_x - lastScale
+				&& 	doge_root_y <= place_root_y + lastScale && doge_root_y >= place_root_y - lastScale;
 	}
 	//---------Animation_Place
 	private void AnimationMoveBack()
@@ -655,13 +655,13 @@ public class Doge : MonoBehaviour, IPointerDownHandler, IDragHandler, IPointerUp
 		if(target.IsBoxing)
         {
 			ChangePlace(index);
-			target.ChangePlacceForOther(myIndex);
+			target.ChangePlaceForOther(myIndex);
 			return;
         }
 		if(target.ID != this.ID)
         {
             ChangePlace(index);
-			target.ChangePlacceForOther(myIndex);
+			target.ChangePlaceForOther(myIndex);
 			return;
         }
 		// The source slot's level is cleared before moving so it does not keep this pet's level.
@@ -761,9 +761,9 @@ public class Doge : MonoBehaviour, IPointerDownHandler, IDragHandler, IPointerUp
 		// Pet sits 1.35 above the slot pivot; z is then redone because the new parent changes the
 		// y.
 		TransformThis.localPosition = Vector3.up * 1.35f;
-		var shartePos = TransformThis.position;
-		shartePos.z   = -shartePos.y;
-		TransformThis.position = shartePos;
+		var sortPos = TransformThis.position;
+		sortPos.z   = -sortPos.y;
+		TransformThis.position = sortPos;
 		TransformThis.localScale = Vector3.one;
 		// First sibling keeps the pet at child index 0, which FuseDoge reads with GetChild(0).
 		TransformThis.SetAsFirstSibling();
@@ -783,11 +783,11 @@ public class Doge : MonoBehaviour, IPointerDownHandler, IDragHandler, IPointerUp
 	/// Moves the other pet of a swap, keeping its model and box at their old world spots and then
 	/// easing both into the new slot over 0.25 s.
 	/// </summary>
-	public void ChangePlacceForOther(int index)
+	public void ChangePlaceForOther(int index)
     {
-		var shartePos = TransformThis.position;
-		shartePos.z   = -shartePos.y;
-		TransformThis.position = shartePos;
+		var sortPos = TransformThis.position;
+		sortPos.z   = -sortPos.y;
+		TransformThis.position = sortPos;
 		TransformThis.localScale = Vector3.one;
 		var temp = TransformBox == null ? this.transform.position : TransformBox.position;
 		ChangePlace(index);

@@ -52,7 +52,7 @@ public class DogeRun : MonoBehaviour, IUpdateMono, ISpeedObserver
         SpriteRendererTrail.color = new Color((rgb >> 16 & 255) / 255f, (rgb >> 8 & 255) / 255f, (rgb & 255) / 255f, 1f);
 
         SetState(now);
-        SingletonMono<UpdateSystem>.Instance.AddUpadteMono(this);
+        SingletonMono<UpdateSystem>.Instance.AddUpdateMono(this);
         SingletonMono<GameSystem>.Instance.Register(this);
         Notify(SingletonMono<GameSystem>.Instance.IsSpeedUp);
     }

@@ -14,7 +14,7 @@ public class GameSystem : SingletonMono<GameSystem>, IUpdateMono, ISpeedSubject 
     /// <summary>
     /// Money cap; the long maximum is about 9.22e18, so this leaves headroom.
     /// </summary>
-    public const long MaxMoeny = 999999999999999999;
+    public const long MaxMoney = 999999999999999999;
     public const int MaxLevel = 99;
     [SerializeField]
     private Text TextSpeedUpTime;
@@ -84,7 +84,7 @@ public class GameSystem : SingletonMono<GameSystem>, IUpdateMono, ISpeedSubject 
 
     void Start() {
         if(!PlayerPrefsSystem.IsLoaded) return;
-        SingletonMono<UpdateSystem>.Instance.AddUpadteMono(this);
+        SingletonMono<UpdateSystem>.Instance.AddUpdateMono(this);
         CheckCountDownIdleToTip();
         InitializeGame();
     }
@@ -107,7 +107,7 @@ public class GameSystem : SingletonMono<GameSystem>, IUpdateMono, ISpeedSubject 
         StartCoroutine(CheckSpeedUp());
         StartCoroutine(CheckOtherStageOfflineFull());        
         networkStatus = Application.internetReachability;
-        SingletonMono<UISystem>.Instance.ShowSpeedVedioIcon(Application.internetReachability != NetworkReachability.NotReachable);
+        SingletonMono<UISystem>.Instance.ShowSpeedVideoIcon(Application.internetReachability != NetworkReachability.NotReachable);
     }
 
     private IEnumerator DelayHideBigDamnBlock(){
@@ -150,7 +150,7 @@ public class GameSystem : SingletonMono<GameSystem>, IUpdateMono, ISpeedSubject 
     }
     private void CheckNetwork(){
         if(networkStatus != Application.internetReachability){
-            SingletonMono<UISystem>.Instance.ShowSpeedVedioIcon(Application.internetReachability != NetworkReachability.NotReachable);
+            SingletonMono<UISystem>.Instance.ShowSpeedVideoIcon(Application.internetReachability != NetworkReachability.NotReachable);
             networkStatus = Application.internetReachability;
         }
     }
@@ -417,13 +417,13 @@ public class GameSystem : SingletonMono<GameSystem>, IUpdateMono, ISpeedSubject 
         if(placeCanBox > 11) placeCanBox = 11;
         placeCanBox += 4;
 
-        int rabbitHave = 0;
+        int emptyPlaces = 0;
         for(int i = 0; i < placeCanBox; i++){
             // Only a null ID counts as free here, so an empty-string ID is not counted.
-            if(Singleton<PlayerDataSystem>.Instance.GetDogePlaceState(i).ID == null) rabbitHave ++;
+            if(Singleton<PlayerDataSystem>.Instance.GetDogePlaceState(i).ID == null) emptyPlaces ++;
         }
 
-        if(boxToClone > rabbitHave) boxToClone = rabbitHave;
+        if(boxToClone > emptyPlaces) boxToClone = emptyPlaces;
 
         for(int i = 0; i < boxToClone; i++){
             SingletonMono<CloneSystem>.Instance.CheckMaxToCloneDoge();
@@ -433,7 +433,7 @@ public class GameSystem : SingletonMono<GameSystem>, IUpdateMono, ISpeedSubject 
     //FTUE for dragging
     private void CheckCountDownIdleToTip(){
         // Idle drag tip only for players at level 3 or more who haven't had the drag tutorial.
-        if(!PlayerPrefsSystem.HadDragTutorial && Singleton<PlayerDataSystem>.Instance.GetLevel() >= ValueSystem.LEVLE_3){
+        if(!PlayerPrefsSystem.HadDragTutorial && Singleton<PlayerDataSystem>.Instance.GetLevel() >= ValueSystem.LEVEL_3){
             IsHideTip = true;
             StartCoroutine(CountDownIdleToTip());
         }

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 public class PlaceSystem : SingletonMono<PlaceSystem>
 {
-    #region Inspctor Variables
+    #region Inspector Variables
 
     [SerializeField]
     private Transform TransformPlaceGroupRoot;
@@ -16,7 +16,7 @@ public class PlaceSystem : SingletonMono<PlaceSystem>
     [SerializeField]
     private GameObject PrefabDogePlace;
 
-    #endregion Inspctor Variables
+    #endregion Inspector Variables
 
     #region Public Variables
 
@@ -47,11 +47,11 @@ public class PlaceSystem : SingletonMono<PlaceSystem>
 
     private const float PlaceStartLocalPosX = -2.75f;
 
-    private const float HieghtDistance_1_3 = 3f;
+    private const float HeightDistance_1_3 = 3f;
 
-    private const float HieghtDistance_4_5 = 2.5f;
+    private const float HeightDistance_4_5 = 2.5f;
 
-    private const float HieghtDistance_6_7 = 2f;
+    private const float HeightDistance_6_7 = 2f;
 
     private const float Spacing = 3.5f;
 
@@ -222,13 +222,13 @@ public class PlaceSystem : SingletonMono<PlaceSystem>
     {
         if (level >= 1 && level <= 3)
         {
-            return HieghtDistance_1_3;
+            return HeightDistance_1_3;
         }
         if (level >= 4 && level <= 5)
         {
-            return HieghtDistance_4_5;
+            return HeightDistance_4_5;
         }
-        return HieghtDistance_6_7;
+        return HeightDistance_6_7;
     }
 
     #endregion Set Position
@@ -407,7 +407,7 @@ public class PlaceSystem : SingletonMono<PlaceSystem>
     /// <summary>
     /// Cancle Same Doge ID Effect on Doge Places
     /// </summary>
-    public void CancleSameIDPlace()
+    public void CancelSameIDPlace()
     {
         for (int i = 0; i < DogePlaces.Count; i++)
         {
@@ -434,7 +434,7 @@ public class PlaceSystem : SingletonMono<PlaceSystem>
     /// <summary>
     /// Return Playing Doge
     /// </summary>
-    public Doge GetOnReaceDoge()
+    public Doge GetOnRaceDoge()
     {
         for (int i = 0; i < TransformsDogePlace.Count; i++)
         {

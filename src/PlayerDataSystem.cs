@@ -271,28 +271,28 @@ public class PlayerDataSystem : Singleton<PlayerDataSystem>
     public int GetDogePlaceStateCount()
     {
         CheckStage();
-        CheckDogePalce();
+        CheckDogePlace();
         return PlayerData.StageDatas[StageNow -1].DogePlaceStates.Count;
     }
 
     public DogePlaceState GetDogePlaceState(int index)
     {
         CheckStage();
-        CheckDogePalce();
+        CheckDogePlace();
         return PlayerData.StageDatas[StageNow - 1].DogePlaceStates[index];
     }
 
     public void SetDogePlaceState(int index, DogePlaceState dogePlaceState)
     {
         CheckStage();
-        CheckDogePalce();
+        CheckDogePlace();
         PlayerData.StageDatas[StageNow - 1].DogePlaceStates[index] = dogePlaceState;
     }
 
     /// <summary>
     /// An empty list is replaced by 15 default slots, so indexes 0 to 14 are valid afterwards.
     /// </summary>
-    private void CheckDogePalce()
+    private void CheckDogePlace()
     {
         if (PlayerData.StageDatas[StageNow - 1].DogePlaceStates.Count <= 0)
         {
@@ -376,7 +376,7 @@ public class PlayerDataSystem : Singleton<PlayerDataSystem>
     /// "None" is ignored. The stored id changes, and analytics fires, only when the table ranks the
     /// new id above the current max.
     /// </summary>
-    public void SetMaxdDogeID(string id)
+    public void SetMaxDogeID(string id)
     {
         if (id == "None") { return; }
 

@@ -57,7 +57,7 @@ public class PopupShare : GUIBase
     /// </summary>
     string PHOTO_PATH_NAME { get { return Application.persistentDataPath + "/" + SHARE_PHOTO_NAME; } }
 
-    const int waittung_time = 5;
+    const int waiting_time = 5;
 
     public bool IsOpen { get; private set; }
 
@@ -164,16 +164,16 @@ public class PopupShare : GUIBase
 
         ScreenCapture.CaptureScreenshot(SHARE_PHOTO_NAME);
 
-        StartCoroutine(WaittingCapture());
+        StartCoroutine(WaitingCapture());
     }
 
-    IEnumerator WaittingCapture()
+    IEnumerator WaitingCapture()
     {
         float Timer = 0;
         // The delay is fixed to the frame time at the moment the coroutine starts.
         WaitForSeconds wfs = new WaitForSeconds(Time.deltaTime);
         ChangeShareState(true);
-        // Waits for the screenshot file to appear, giving up after about waittung_time seconds
+        // Waits for the screenshot file to appear, giving up after about waiting_time seconds
         // (5). If it never shows up, nothing is shared.
         while (!File.Exists(PHOTO_PATH_NAME))
         {
@@ -181,7 +181,7 @@ public class PopupShare : GUIBase
             // Each pass yields twice but adds only one deltaTime, so the real wait can be longer
             // than the count suggests.
             Timer += Time.deltaTime;
-            if (Timer >= waittung_time)
+            if (Timer >= waiting_time)
             {
                 break;
             }

@@ -37,7 +37,7 @@ public class Rabbit : MonoBehaviour, IUpdateMono, IPointerDownHandler
     // Start is called before the first frame update
     void Start()
     {
-        SingletonMono<UpdateSystem>.Instance.AddUpadteMono(this);
+        SingletonMono<UpdateSystem>.Instance.AddUpdateMono(this);
 
         RabbitStateContext = new RabbitStateContext();
         // The track starts with the straight upper run. ActiveRabbit never resets the state, so a

@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class ResourceStation
 {
-    private static Dictionary<string, GameObject> _GamgeObjects;
+    private static Dictionary<string, GameObject> _GameObjects;
     private static Dictionary<string, Object> _Assets;
 
     private const string PATH_RESOURCES = "Resources";
@@ -17,7 +17,7 @@ public class ResourceStation
     /// </summary>
     public ResourceStation()
     {
-        _GamgeObjects = new Dictionary<string, GameObject>();
+        _GameObjects = new Dictionary<string, GameObject>();
         _Assets = new Dictionary<string, Object>();
     }
 
@@ -82,9 +82,9 @@ public class ResourceStation
 
     private static GameObject GetFromReference(string prefab)
     {
-        if (_GamgeObjects.ContainsKey(prefab))
+        if (_GameObjects.ContainsKey(prefab))
         {
-            return _GamgeObjects[prefab];
+            return _GameObjects[prefab];
         }
 
         return null;
@@ -96,7 +96,7 @@ public class ResourceStation
     private static Object LoadPrefab(eSourceDirectory dir, string prefabName)
     {
         Object obj = Resources.Load(GetRelativePath(dir, prefabName), typeof(GameObject));
-        _GamgeObjects.Add(Key(dir, prefabName), (GameObject)obj);
+        _GameObjects.Add(Key(dir, prefabName), (GameObject)obj);
 
         return obj;
     }

@@ -32,7 +32,7 @@ public class TipsAdsUpgrade : GUIBase
     /// The new form waits 0.75 s, a quarter second longer than the old one, so each half of the
     /// swap loop pauses a little longer on the way back.
     /// </summary>
-    private const float DealyNewDoge = DelayOldDoge + 0.25f;
+    private const float DelayNewDoge = DelayOldDoge + 0.25f;
     private const float TweenOnceTime = 0.5f;
     [SerializeField]
     private RectTransform RectTransformButtonAds;
@@ -102,7 +102,7 @@ public class TipsAdsUpgrade : GUIBase
         GameObjectButtonAds.SetActive(true);
 
 
-        PlaySwtichToNew();
+        PlaySwitchToNew();
 
         IsOpen = true;
     }
@@ -110,7 +110,7 @@ public class TipsAdsUpgrade : GUIBase
     /// This and PlaySwitchToOld call each other through OnComplete, forming an endless loop that
     /// only DOKill in DoUpgrade or Hide stops.
     /// </summary>
-    private void PlaySwtichToNew()
+    private void PlaySwitchToNew()
     {
         // Sibling order decides which creature is drawn on top: the growing one is moved last so
         // it covers the shrinking one.
@@ -133,13 +133,13 @@ public class TipsAdsUpgrade : GUIBase
     {
         RectTransformDogeAnchorOld.SetAsLastSibling();
         RectTransformDogeAnchorNew.SetAsFirstSibling();
-        RectTransformDogeAnchorOld.DOScale(Vector3.one, TweenOnceTime).SetDelay(DealyNewDoge).SetEase(AnimationCurveScale).
-            OnComplete(PlaySwtichToNew);
+        RectTransformDogeAnchorOld.DOScale(Vector3.one, TweenOnceTime).SetDelay(DelayNewDoge).SetEase(AnimationCurveScale).
+            OnComplete(PlaySwitchToNew);
 
-        RectTransformDogeAnchorNew.DOScale(Vector3.zero, TweenOnceTime).SetDelay(DealyNewDoge).SetEase(AnimationCurveScale);
+        RectTransformDogeAnchorNew.DOScale(Vector3.zero, TweenOnceTime).SetDelay(DelayNewDoge).SetEase(AnimationCurveScale);
 
-        RectTransformDogeAnchorOld.DOAnchorPos(Vector2.right * 150, TweenOnceTime).SetDelay(DealyNewDoge).SetEase(AnimationCurveMove);
-        RectTransformDogeAnchorNew.DOAnchorPos(Vector2.right * -150, TweenOnceTime).SetDelay(DealyNewDoge).SetEase(AnimationCurveMove);
+        RectTransformDogeAnchorOld.DOAnchorPos(Vector2.right * 150, TweenOnceTime).SetDelay(DelayNewDoge).SetEase(AnimationCurveMove);
+        RectTransformDogeAnchorNew.DOAnchorPos(Vector2.right * -150, TweenOnceTime).SetDelay(DelayNewDoge).SetEase(AnimationCurveMove);
     }
     
 

@@ -188,7 +188,7 @@ public class TipsNewDoge : GUIBase
         {
             SingletonMono<UISystem>.Instance.ShowShopTips();
         }
-        GameSystem.Tutorial.ChecNewDogeTutorial();
+        GameSystem.Tutorial.CheckNewDogeTutorial();
         SingletonMono<UISystem>.Instance.CheckButtonShop();
     }
 }

@@ -28,7 +28,7 @@ public class ToturialSystem : MonoBehaviour {
 
 		if (Singleton<PlayerDataSystem>.Instance.IsFinish_One_Stage) {
 			HideFinger();
-			ChecNewDogeTutorial();
+			CheckNewDogeTutorial();
 			CheckOpenSpeed();
 		}
 		else {
@@ -118,7 +118,7 @@ public class ToturialSystem : MonoBehaviour {
 	void Finish_One_Stage() {
 		HideFinger();
 
-		var doge = SingletonMono<PlaceSystem>.Instance.GetOnReaceDoge();
+		var doge = SingletonMono<PlaceSystem>.Instance.GetOnRaceDoge();
 		// Assumes a creature is on the race track at this point; its collider is re-enabled so it
 		// can be interacted with after the tutorial.
 		doge.GetComponent<BoxCollider2D>().enabled = true;
@@ -139,7 +139,7 @@ public class ToturialSystem : MonoBehaviour {
 			ShowTutorial(eToturialStep.s10_DragDogToRace, pos);
 		}
 	}
-	public void ChecNewDogeTutorial() {
+	public void CheckNewDogeTutorial() {
 		if (Singleton<PlayerDataSystem>.Instance.IsFinishTutorialAll)
 			return;
 

@@ -30,7 +30,7 @@ public class TutorialSystem : MonoBehaviour
         if (Singleton<PlayerDataSystem>.Instance.IsFinish_One_Stage)
         {
             HideFinger();
-            ChecNewDogeTutorial();
+            CheckNewDogeTutorial();
             CheckOpenButton();
         }
         else
@@ -184,13 +184,13 @@ public class TutorialSystem : MonoBehaviour
     }
 
     /// <summary>
-    /// GetOnReaceDoge must return a doge here. Its collider is turned back on for normal play.
+    /// GetOnRaceDoge must return a doge here. Its collider is turned back on for normal play.
     /// </summary>
     private void Finish_One_Stage()
     {
         HideFinger();
 
-        Doge doge = SingletonMono<PlaceSystem>.Instance.GetOnReaceDoge();
+        Doge doge = SingletonMono<PlaceSystem>.Instance.GetOnRaceDoge();
         doge.GetComponent<BoxCollider2D>().enabled = true;
 
         SingletonMono<UISystem>.Instance.TutorialingSet(false);
@@ -214,7 +214,7 @@ public class TutorialSystem : MonoBehaviour
     /// Levels 4, 6 and 7 fire only when the max doge is exactly that level. Level 13 uses &gt;= and
     /// fires on every later call.
     /// </summary>
-    public void ChecNewDogeTutorial()
+    public void CheckNewDogeTutorial()
     {
         if (Singleton<PlayerDataSystem>.Instance.IsFinishTutorialAll) { return; }
 

@@ -118,7 +118,7 @@ public class UISystem : SingletonMono<UISystem>
         }
     }
 
-    public void ShowSpeedVedioIcon(bool active)
+    public void ShowSpeedVideoIcon(bool active)
     {
         GameObjectVedioIcon.SetActive(active);
     }
@@ -427,7 +427,7 @@ public class UISystem : SingletonMono<UISystem>
         SingletonMono<GameSystem>.Instance.ClosePauseSave();
         GameSystem.Tutorial.FinishStep(eToturialStep.s14_OpenStage2);
         //clean rewardbase ad
-        SingletonMono<AdsSystem>.Instance.CleanAdMobRewardBasedVideoCallBck();
+        SingletonMono<AdsSystem>.Instance.CleanAdMobRewardBasedVideoCallBack();
         SingletonMono<SwitchStageObject>.Instance.ShowObject(delegate ()
         {
             // Stages are numbered from 1 and match scene build indices 1 and 2. Any unknown stage

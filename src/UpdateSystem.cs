@@ -46,7 +46,7 @@ public class UpdateSystem : SingletonMono<UpdateSystem>
         }
     }
 
-    public void AddUpadteMono(IUpdateMono updateMono)
+    public void AddUpdateMono(IUpdateMono updateMono)
     {
         // Duplicates are not checked, and a mono added twice updates twice per frame.
         UpdateMonos.Add(updateMono);

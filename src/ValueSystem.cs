@@ -10,11 +10,11 @@ using UnityEngine.UI;
 public class ValueSystem : SingletonMono<ValueSystem>
 {
 
-    public static readonly int LEVLE_2 = 2;
-    public static readonly int LEVLE_3 = 3;
-    public static readonly int LEVLE_10 = 10;
-    public static readonly int LEVLE_12 = 12;
-    public static readonly int LEVLE_13 = 13;
+    public static readonly int LEVEL_2 = 2;
+    public static readonly int LEVEL_3 = 3;
+    public static readonly int LEVEL_10 = 10;
+    public static readonly int LEVEL_12 = 12;
+    public static readonly int LEVEL_13 = 13;
     #region 玩家價值
     #region 等級
 
@@ -221,23 +221,23 @@ public class ValueSystem : SingletonMono<ValueSystem>
         #region CHECK
 
         // Levels 2 to 12 each add a board place, and levels 2 to 10 each add a footprint.
-        if (Level >= LEVLE_2 && Level <= LEVLE_12)
+        if (Level >= LEVEL_2 && Level <= LEVEL_12)
         {
             SingletonMono<PlaceSystem>.Instance.AddPlace();
         }
 
         //增加footPrint
-        if (Level >= LEVLE_2 && Level <= LEVLE_10)
+        if (Level >= LEVEL_2 && Level <= LEVEL_10)
         {
             SingletonMono<FootPrintGroup>.Instance.AddOnePlace();
         }
 
-        if (Level == LEVLE_3)
+        if (Level == LEVEL_3)
         {
             SingletonMono<GameSystem>.Instance.OpenDragTip();
         }
         
-        if (Level >= LEVLE_13)
+        if (Level >= LEVEL_13)
         {
             //shop更新
             DogeTable doge = TableStation.Load<DogeTable>();
