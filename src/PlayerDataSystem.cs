@@ -123,7 +123,7 @@ public class PlayerDataSystem : Singleton<PlayerDataSystem>
     {
         CheckStage();
         // Level is capped at 99.
-        if (level >= 99) { level = 99; }
+        if (level >= GameSystem.MaxLevel) { level = GameSystem.MaxLevel; }
         PlayerData.StageDatas[StageNow - 1].Level = level;
         Save();
     }
@@ -155,7 +155,7 @@ public class PlayerDataSystem : Singleton<PlayerDataSystem>
     public void SetMoney(long money)
     {
         CheckStage();
-        if (money >= 999999999999999999) { money = 999999999999999999; }
+        if (money >= GameSystem.MaxMoney) { money = GameSystem.MaxMoney; }
         PlayerData.StageDatas[StageNow - 1].Money = money;
     }
 

@@ -31,9 +31,9 @@ public class ValueSystem : SingletonMono<ValueSystem>
         {
             level = value;
             // The level is capped at 99 before it is saved and displayed.
-            if (level >= 99)
+            if (level >= GameSystem.MaxLevel)
             {
-                level = 99;
+                level = GameSystem.MaxLevel;
             }
             Singleton<PlayerDataSystem>.Instance.SetLevel(level);
             TextLevel.text = level.ToString();
@@ -90,9 +90,9 @@ public class ValueSystem : SingletonMono<ValueSystem>
             money = value;
             // Capped at 18 nines, which stays below long.MaxValue. Going over that value would
             // wrap negative.
-            if (money >= 999999999999999999)
+            if (money >= GameSystem.MaxMoney)
             {
-                money = 999999999999999999;
+                money = GameSystem.MaxMoney;
             }
             Singleton<PlayerDataSystem>.Instance.SetMoney(money);
             // Listeners such as the buy button check run after the new value is saved.
@@ -207,7 +207,7 @@ public class ValueSystem : SingletonMono<ValueSystem>
     /// </summary>
     private void LevelUp()
     {
-        if (Level >= 99)    //max level
+        if (Level >= GameSystem.MaxLevel)
         {
             return;
         }
