@@ -200,8 +200,7 @@ public class AdsSystem : SingletonMono<AdsSystem> {
     }
 
     private void LoadRewardBasedVideo() {
-        // The doubled semicolon is an empty statement and has no effect.
-        string adUnitId = SingletonMono<TestMode>.Instance.IsTest ? RewardBasedVideoAdIdTest : RewardBasedVideoAdId; ;
+        string adUnitId = SingletonMono<TestMode>.Instance.IsTest ? RewardBasedVideoAdIdTest : RewardBasedVideoAdId;
         RewardBasedVideoAdGoogle.LoadAd(CreateAdRequest(), adUnitId);
     }
 

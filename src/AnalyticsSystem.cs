@@ -95,89 +95,76 @@ public class AnalyticsSystem {
 
     public static void UseSpeedUp() {
         Init();
-        string useSpeedUp = "UseSpeedUp";
-        Analytics.CustomEvent(useSpeedUp);
+        Analytics.CustomEvent("UseSpeedUp");
     }
     public static void FinishUseSpeedUp() {
         Init();
-        string finishUseSpeedUp = "FinishUseSpeedUp";
-        Analytics.CustomEvent(finishUseSpeedUp);
+        Analytics.CustomEvent("FinishUseSpeedUp");
     }
 
     public static void UseOfflineDouble() {
         Init();
-        string useOfflineDouble = "UseOfflineDouble";
-        Analytics.CustomEvent(useOfflineDouble);
+        Analytics.CustomEvent("UseOfflineDouble");
     }
     public static void FinishUseOfflineDouble() {
         Init();
-        string finishUseOfflineDouble = "FinishUseOfflineDouble";
-        Analytics.CustomEvent(finishUseOfflineDouble);
+        Analytics.CustomEvent("FinishUseOfflineDouble");
     }
 
     public static void Use20Per(string dogeID) {
         Init();
-        string use20Per = "Use20Per";
-        Analytics.CustomEvent(use20Per, new Dictionary<string, object> {
+        Analytics.CustomEvent("Use20Per", new Dictionary<string, object> {
             { "DogeID", dogeID}
         });
     }
     public static void FinishUse20Per(string dogeID) {
         Init();
-        string finishUse20Per = "FinishUse20Per";
-        Analytics.CustomEvent(finishUse20Per, new Dictionary<string, object> {
+        Analytics.CustomEvent("FinishUse20Per", new Dictionary<string, object> {
             { "DogeID", dogeID}
         });
     }
 
     public static void UseFree(string dogeID) {
         Init();
-        string useFree = "UseFree";
-        Analytics.CustomEvent(useFree, new Dictionary<string, object> {
+        Analytics.CustomEvent("UseFree", new Dictionary<string, object> {
             { "DogeID", dogeID}
         });
     }
     public static void FinishUseFree(string dogeID) {
         Init();
-        string finishUseFree = "FinishUseFree";
-        Analytics.CustomEvent(finishUseFree, new Dictionary<string, object> {
+        Analytics.CustomEvent("FinishUseFree", new Dictionary<string, object> {
             { "DogeID", dogeID}
         });
     }
 
     public static void UseAdsUpgrade(string beforeUpgradeID) {
         Init();
-        string useAdsUpgrade = "UseAdsUpgrade";
-        Analytics.CustomEvent(useAdsUpgrade, new Dictionary<string, object> {
+        Analytics.CustomEvent("UseAdsUpgrade", new Dictionary<string, object> {
             { "BeforeUpgradeID", beforeUpgradeID}
         });
     }
     public static void FinishUseAdsUpgrade(string beforeUpgradeID) {
         Init();
-        string finishUseAdsUpgrade = "FinishUseAdsUpgrade";
-        Analytics.CustomEvent(finishUseAdsUpgrade, new Dictionary<string, object> {
+        Analytics.CustomEvent("FinishUseAdsUpgrade", new Dictionary<string, object> {
             { "BeforeUpgradeID", beforeUpgradeID}
         });
     }
 
     public static void Rate1(bool isRate) {
         Init();
-        string rate1 = "Rate1";
-        Analytics.CustomEvent(rate1, new Dictionary<string, object> {
+        Analytics.CustomEvent("Rate1", new Dictionary<string, object> {
             { "IsRate", isRate}
         });
     }
     public static void Rate2(bool isRate) {
         Init();
-        string rate2 = "Rate2";
-        Analytics.CustomEvent(rate2, new Dictionary<string, object> {
+        Analytics.CustomEvent("Rate2", new Dictionary<string, object> {
             { "IsRate", isRate}
         });
     }
     public static void Rate3(bool isRate) {
         Init();
-        string rate3 = "Rate3";
-        Analytics.CustomEvent(rate3, new Dictionary<string, object> {
+        Analytics.CustomEvent("Rate3", new Dictionary<string, object> {
             { "IsRate", isRate}
         });
     }

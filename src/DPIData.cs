@@ -36,7 +36,7 @@ public class DpiData {
     public static void SetDPI() {
         // Rounded to two places so exact matches work, e.g. 1920/1440 gives 1.33 and 1920/1200
         // gives 1.6.
-        float height = (float)Math.Round((float)Screen.height / (float)Screen.width, 2);
+        float height = (float)Math.Round((float)Screen.height / Screen.width, 2);
 
         // Any ratio of 2.0 or more counts as 18:9; ratios matching neither 4:3 nor 16:10 fall back
         // to 16:9.

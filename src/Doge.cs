@@ -456,9 +456,7 @@ public class Doge : MonoBehaviour, IPointerDownHandler, IDragHandler, IPointerUp
 	//---------OTHER
 	private bool OverlapPoint(Vector2 point)
 	{
-		var tempVector2	    = Camera.main.ScreenToWorldPoint(point);
-
-		return BoxCollider2DThis.OverlapPoint(tempVector2);
+		return BoxCollider2DThis.OverlapPoint(Camera.main.ScreenToWorldPoint(point));
 	}
     private void SetDogeAnimatePos(Vector2 pos2)
 	{
@@ -875,7 +873,7 @@ public class Doge : MonoBehaviour, IPointerDownHandler, IDragHandler, IPointerUp
 			if(TransformBox == null)
             {
 				// The box prefab is loaded once per pet and looked up by the box type name.
-				var prefabObjectBox = ResourceStation.Load(eSourceDirectory.Box, string.Format("{0}", boxType), this.transform);
+				var prefabObjectBox = ResourceStation.Load(eSourceDirectory.Box, boxType.ToString(), this.transform);
 				TransformBox = prefabObjectBox.transform;
 				TransformBox.localPosition = BoxAnimateLocalPos;
             }

@@ -284,11 +284,9 @@ public class GameSystem : SingletonMono<GameSystem>, IUpdateMono, ISpeedSubject 
     //==================================================
     private long CalculateTotalMoneyPerSec() {
         long total = 0;
-        long temp = 0;
         for (int i = 0, count = observers.Count; i < count; i++){
             if (observers[i] is DogeRun) {
-                temp = (observers[i] as DogeRun).NowMoneyPerSec();
-                total += temp;
+                total += (observers[i] as DogeRun).NowMoneyPerSec();
             }
         }
         // Boost doubles the rate, then the footprint bonus multiplies by 1.1; both round, e.g. 100
@@ -410,7 +408,7 @@ public class GameSystem : SingletonMono<GameSystem>, IUpdateMono, ISpeedSubject 
         int totalMin = (int)new TimeSpan(UnbiasedTime.Instance.Now().Ticks - Singleton<PlayerDataSystem>.Instance.GetLeaveStageTime().Ticks).TotalMinutes;
         
         // Whole boxes only, e.g. 70 minutes gives 2 boxes; uses raw time, not the offline cap.
-        int boxToClone = (int)totalMin / CLONE_BOX_NEED_MIN;
+        int boxToClone = totalMin / CLONE_BOX_NEED_MIN;
 
         // Open places are level minus 1, capped at 11, plus 4, so 4 to 15 places.
         int placeCanBox = Singleton<PlayerDataSystem>.Instance.GetLevel() - 1 ;

@@ -110,9 +110,9 @@ public class PopupShare : GUIBase
             TextName.font = FontOther;
         }
 
-        // The table's background value is cast and used as an index into SpritesPhoto, so it must
-        // fall inside the array.
-        ImagePhoto.sprite = SpritesPhoto[(int)TableStation.Load<DogeTable>().ShareBackground(id)];
+        // The table's background value is used as an index into SpritesPhoto, so it must fall
+        // inside the array.
+        ImagePhoto.sprite = SpritesPhoto[TableStation.Load<DogeTable>().ShareBackground(id)];
 
         StartCoroutine(PlayScale());
 

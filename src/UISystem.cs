@@ -192,7 +192,7 @@ public class UISystem : SingletonMono<UISystem>
     {
         get
         {
-            return GameObjectButtonSpeedUp.transform.transform.position + new Vector3(1.5f, -0.25f);
+            return GameObjectButtonSpeedUp.transform.position + new Vector3(1.5f, -0.25f);
         }
     }
 
@@ -456,9 +456,8 @@ public class UISystem : SingletonMono<UISystem>
     private void MathNowCost()
     {
         //update local value
-        float newcost = Singleton<PlayerDataSystem>.Instance.GetNewCost(StageDoge1ID);
         // The float cost is truncated to whole money.
-        NowDoge1Cost = (long)newcost;
+        NowDoge1Cost = (long)Singleton<PlayerDataSystem>.Instance.GetNewCost(StageDoge1ID);
     }
 
     /// <summary>
