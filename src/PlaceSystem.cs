@@ -405,7 +405,7 @@ public class PlaceSystem : SingletonMono<PlaceSystem>
     }
 
     /// <summary>
-    /// Cancle Same Doge ID Effect on Doge Places
+    /// Cancel Same Doge ID Effect on Doge Places
     /// </summary>
     public void CancelSameIDPlace()
     {
